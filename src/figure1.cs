@@ -1,0 +1,67 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class figure1 : MonoBehaviour
+{
+	private Transform target;
+
+	public bool onlyPlayer;
+
+	public string targettag;
+
+	public virtual void Awake()
+	{
+		bool flag = true;
+		if (onlyPlayer == flag)
+		{
+			// Needs an object tagged Player. FindWithTag returns null otherwise, and reading
+			// transform then throws.
+			target = GameObject.FindWithTag("Player").transform;
+		}
+	}
+
+	public virtual void Start()
+	{
+	}
+
+	public virtual void Update()
+	{
+		if (GameObject.FindGameObjectsWithTag(targettag).Length > 0 && !onlyPlayer)
+		{
+			UnityScript.Lang.Array array = (UnityScript.Lang.Array)(System.Array)GameObject.FindGameObjectsWithTag(targettag);
+			// Starts at int.MaxValue so the first live object always wins. Distances are truncated
+			// for the comparison, e.g. 7.9 is kept as 7.
+			int num = 2147483647;
+			int i = 0;
+			while (i < array.length)
+			{
+				if (RuntimeServices.ToBool(array[i]))
+				{
+					float num2 = Vector3.Distance((Vector3)UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(array[i], "transform"), "position"), base.transform.position);
+					if (!(num <= num2))
+					{
+						num = (int)num2;
+						target = (Transform)RuntimeServices.Coerce(UnityRuntimeServices.GetProperty(array[i], "transform"), typeof(Transform));
+					}
+				}
+				i++;
+			}
+		}
+		if ((bool)target)
+		{
+			// Aims one unit ahead of the target, along its forward.
+			Vector3 position = target.position + target.forward * 1f;
+			Quaternion b = Quaternion.LookRotation(position - base.transform.position);
+			// Using deltaTime as the Slerp factor turns only part of the way each frame, so the
+			// object eases toward the target.
+			base.transform.rotation = Quaternion.Slerp(base.transform.rotation, b, Time.deltaTime);
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}
