@@ -1,12 +1,25 @@
 using UnityEngine;
 
 // The game's scene, built in code as the engine would load it: a terrain with relief, its walkable
-// area, the cameras and the Player. The parts of the game add their objects in their own files.
+// area, the cameras, the Player and the objects that the parts of the game share. Each part adds
+// its objects in its own file: Creatures.cs, Spawners.cs, Story.cs.
 public static class GameScene
 {
 	public static GameObject Player;
 	public static GameObject MainCamera;
 	public static GameObject WeaponCamera;
+
+	// The bosses that bossofthegame wakes, one level each, inactive until then.
+	public static GameObject WitchBoss;
+	public static GameObject Psychopath;
+	public static GameObject BearBoss;
+	public static GameObject FloristManager;
+	// Always on: the sky, the animals, the plant, the zombies and the managers (off when the game is won).
+	public static GameObject SkyBoss;
+	public static GameObject AnimalBoss;
+	public static GameObject PlantBoss;
+	public static GameObject ZombieGroup;
+	public static GameObject Managers;
 
 	// The terrain's height at (x, z): low hills.
 	public static float Height(float x, float z)
@@ -39,12 +52,35 @@ public static class GameScene
 		WeaponCamera = new GameObject("Weapon Camera", typeof(Camera));
 		WeaponCamera.transform.parent = MainCamera.transform;
 		WeaponCamera.transform.localPosition = Vector3.zero;
+
+		WitchBoss = Slot("witchboss", false);
+		Psychopath = Slot("psychopath", false);
+		BearBoss = Slot("Bboss", false);
+		FloristManager = Slot("floristmanager", false);
+		SkyBoss = Slot("Skyboss", true);
+		AnimalBoss = Slot("Animalboss", true);
+		PlantBoss = Slot("PlantBoss", true);
+		ZombieGroup = Slot("zombiegroup", true);
+		Managers = Slot("managersgroup", true);
+
+		Creatures.Build();
+		Spawners.Build();
+		Story.Build();
+	}
+
+	static GameObject Slot(string name, bool active)
+	{
+		var g = new GameObject(name);
+		g.SetActive(active);
+		return g;
 	}
 
 	// The scripted run: the scene for a fixed simulated time.
 	public static void Run()
 	{
 		Build();
-		EngineHost.Run(10);
+		Spawners.Play();
+		Creatures.Play();
+		Story.Play();
 	}
 }
