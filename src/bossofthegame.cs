@@ -114,7 +114,7 @@ public class bossofthegame : MonoBehaviour
 	public virtual  void  RestoreSave (int level)
 	{
 		totalbooks = level;
-		totbooksui.SendMessage ("RefreshAmmolef", totalbooks);
+		totbooksui.SendMessage ("RefreshBooks", totalbooks);
 
 		if (level > 0) {
 			witchboss.SetActive (true);
@@ -134,6 +134,7 @@ public class bossofthegame : MonoBehaviour
 		}
 
 		if (level > 4) {
+			witchboss.SendMessage ("Final", SendMessageOptions.DontRequireReceiver);
 		}
 
 		// Every boss receives the level whether or not it was woken. DontRequireReceiver lets
@@ -180,6 +181,7 @@ public class bossofthegame : MonoBehaviour
 		}
 		if (totalbooks == 5) {
 			ScreenMessage ("TUEZ LA SORCIERE");
+			witchboss.SendMessage ("Final", SendMessageOptions.DontRequireReceiver);
 		}
 
 		witchboss.SendMessageUpwards ("LevelUp", 0, SendMessageOptions.DontRequireReceiver);
@@ -187,7 +189,7 @@ public class bossofthegame : MonoBehaviour
 		Animalboss.SendMessageUpwards ("LevelUp", 0, SendMessageOptions.DontRequireReceiver);
 		Bboss.SendMessageUpwards ("LevelUp", 0, SendMessageOptions.DontRequireReceiver);
 		floristmanager.SendMessageUpwards ("LevelUp", 0, SendMessageOptions.DontRequireReceiver);
-		((PlantBoss.GetComponent ("plantmanager")) as  MonoBehaviour).Invoke ("LevelUp", 0);
+		((PlantBoss.GetComponent ("florist")) as  MonoBehaviour).Invoke ("LevelUp", 0);
 		Skyboss.SendMessage ("Thunder", 1);
 
 
@@ -198,7 +200,7 @@ public class bossofthegame : MonoBehaviour
 	public virtual  IEnumerator  AddBook ()
 	{
 		totalbooks = totalbooks + 1;
-		totbooksui.SendMessage ("RefreshAmmolef", totalbooks);
+		totbooksui.SendMessage ("RefreshBooks", totalbooks);
 		// Started as its own coroutine so the 25-second wait for the first book does not hold up
 		// AddBook.
 		StartCoroutine (Checklevel ());
@@ -208,7 +210,7 @@ public class bossofthegame : MonoBehaviour
 		zombiegroup.SendMessageUpwards ("LevelUp", 0, SendMessageOptions.DontRequireReceiver);
 		Animalboss.SendMessageUpwards ("LevelUp", 0, SendMessageOptions.DontRequireReceiver);
 		Bboss.SendMessageUpwards ("LevelUp", 0, SendMessageOptions.DontRequireReceiver);
-		((PlantBoss.GetComponent ("plantmanager")) as  MonoBehaviour).Invoke ("LevelUp", 0);
+		((PlantBoss.GetComponent ("florist")) as  MonoBehaviour).Invoke ("LevelUp", 0);
 		Skyboss.SendMessage ("Thunder", 1);
 		// The music stays paused for 10 seconds while the book sound plays.
 		yield return new  WaitForSeconds (10);
@@ -246,6 +248,7 @@ public class bossofthegame : MonoBehaviour
 		}
 		if (totalbooks == 5) {
 			ScreenMessage ("THE LAST BOOKS \n TOUCH OR SHOOT THE WITCH");
+			witchboss.SendMessage ("Final", SendMessageOptions.DontRequireReceiver);
 		}
 
 

@@ -67,6 +67,11 @@ namespace UnityEngine
 				m.started = true;
 				Guard(m, "Start", () => m.CallHook("Start"));
 			}
+			foreach (AudioSource a in Live<AudioSource>().Where(a => !a.awoken))
+			{
+				a.awoken = true;
+				if (a.playOnAwake && a.clip != null && a.enabled) a.Play();
+			}
 			Physics.Simulate(Time.deltaTime);
 			foreach (AI.NavMeshAgent agent in Live<AI.NavMeshAgent>()) agent.Move(Time.deltaTime);
 			foreach (MonoBehaviour m in Behaviours().Where(b => b.started).ToList())

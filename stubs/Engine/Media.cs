@@ -164,6 +164,8 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1;
+		public bool playOnAwake = true;
+		internal bool awoken;
 		bool paused;
 		double startedAt = double.NegativeInfinity;
 

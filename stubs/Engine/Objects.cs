@@ -87,6 +87,7 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
 		public void SendMessage(string method) { owner.SendMessage(method); }
 		public void SendMessage(string method, object value) { owner.SendMessage(method, value); }
+		public void SendMessage(string method, SendMessageOptions options) { owner.SendMessage(method, null, options); }
 		public void SendMessage(string method, object value, SendMessageOptions options) { owner.SendMessage(method, value, options); }
 		public void SendMessageUpwards(string method) { owner.SendMessageUpwards(method); }
 		public void SendMessageUpwards(string method, object value) { owner.SendMessageUpwards(method, value); }
@@ -322,19 +323,22 @@ namespace UnityEngine
 		{
 			bool now = activeInHierarchy;
 			if (wasActive == now) return;
-			foreach (GameObject g in Hierarchy())
+			Propagate(now);
+		}
+
+		void Propagate(bool now)
+		{
+			foreach (MonoBehaviour m in components.OfType<MonoBehaviour>().ToList())
 			{
-				if (!g.activeSelfFlag) continue;
-				foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>().ToList())
+				if (now) EngineHost.Wake(m);
+				else
 				{
-					if (now) EngineHost.Wake(m);
-					else
-					{
-						if (m.enabled && m.awoken) m.CallHook("OnDisable");
-						m.StopAllCoroutines();
-					}
+					if (m.enabled && m.awoken) m.CallHook("OnDisable");
+					m.StopAllCoroutines();
 				}
 			}
+			foreach (Transform c in transform.children.ToList())
+				if (c.owner.activeSelfFlag) c.owner.Propagate(now);
 		}
 
 		// This object and its descendants, parents first.
@@ -376,6 +380,7 @@ namespace UnityEngine
 
 		public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
 		public void SendMessage(string method, object value, SendMessageOptions options)
 		{
 			if (!Messages.Deliver(this, method, value) && options == SendMessageOptions.RequireReceiver)
