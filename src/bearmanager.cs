@@ -39,7 +39,6 @@ public class bearmanager : MonoBehaviour {
 	// Update is called once per frame
 	public virtual void  Update (){
 		if (Time.time > timetobreak &&  inmove == false ) {
-			StartCoroutine(	PreSound());
 			Approch();
 		}
 	}

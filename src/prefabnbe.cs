@@ -21,7 +21,7 @@ public virtual void Start () {
 public virtual void Update () {
 	timeCounter += Time.deltaTime;
 	
-	if (timeCounter > trigger && effectCounter <= thisManyTimes){
+	if (timeCounter > trigger && effectCounter < thisManyTimes){
 		rndNr = Mathf.Floor(Random.value*createThis.Length);
 		GameObject go = (GameObject)Instantiate(createThis[(int)rndNr], transform.position, transform.rotation);
 		go.GetComponent<Rigidbody>().AddForce(go.transform.forward * this.forceforward);

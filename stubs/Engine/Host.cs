@@ -91,6 +91,7 @@ namespace UnityEngine
 				foreach (Coroutine c in m.coroutines.ToList())
 					if (!c.done && c.resumeFrame <= Time.frameCount && c.resumeAt <= Time.now + 1e-6 && (c.waitingFor == null || c.waitingFor.done))
 						Advance(c);
+			foreach (Animation a in Live<Animation>().Where(a => a.enabled).ToList()) a.Tick(Time.deltaTime);
 			foreach (Animator a in Live<Animator>().Where(a => a.enabled).ToList())
 				a.gameObject.SendMessage("OnAnimatorMove", null, SendMessageOptions.DontRequireReceiver);
 			foreach (var d in doomed.Where(d => d.Value <= Time.now + 1e-6).ToList())
