@@ -192,7 +192,7 @@ public static class Spawners
 		// A saved game at level 3 is restored, then two books are found: the animals turn at 5.
 		foreach (GameObject boss in new[] { GameScene.AnimalBoss, GameScene.BearBoss, GameScene.FloristManager })
 			boss.SendMessage("Restorelevel", 3);
-		for (int level = 4; level <= 5; level++)
+		for (int i = 0; i < 2; i++)
 		{
 			foreach (GameObject boss in new[] { GameScene.AnimalBoss, GameScene.BearBoss, GameScene.FloristManager, GameScene.PlantBoss })
 				boss.SendMessage("LevelUp", 0);
