@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // The story in the game's scene: bossofthegame on the Player, wired to the bosses, the HUD, the
-// message prefabs, the music and the menu object; five books around the map; the save, the FPS
+// message prefabs, the music (the spawners' players) and the menu object; five books around the map; the save, the FPS
 // display, the cursor fix and the book counter's GUIText. Play picks the books up and touches the
 // witch.
 public static class Story
@@ -14,13 +14,10 @@ public static class Story
 
 	public static void Build()
 	{
-		var music = new AudioClip("music", 120);
 		var mix = new GameObject("themix", typeof(AudioSource));
-		mix.GetComponent<AudioSource>().clip = music;
+		mix.GetComponent<AudioSource>().clip = new AudioClip("music", 120);
+		mix.GetComponent<AudioSource>().playOnAwake = false;
 		mix.AddComponent<themix>().Sounds = new[] { new AudioClip("scream", 2), new AudioClip("bell", 3) };
-		var player = new GameObject("audioplayer", typeof(AudioSource));
-		player.GetComponent<AudioSource>().clip = music;
-		var player2 = new GameObject("audioplayer2", typeof(AudioSource));
 
 		Hud = new GameObject("HUD");
 		var ui = Hud.AddComponent<Uimanager>();
@@ -36,8 +33,8 @@ public static class Story
 		Boss.totbooksui = Hud;
 		Boss.thehud = Hud;
 		Boss.Menumanager = Menu;
-		Boss.audioplayer = player;
-		Boss.audioplayer2 = player2;
+		Boss.audioplayer = Spawners.Music.gameObject;
+		Boss.audioplayer2 = Spawners.Effects.gameObject;
 		Boss.Sounds = new AudioClip("book", 4);
 		Boss.witchboss = GameScene.WitchBoss;
 		Boss.psychopath = GameScene.Psychopath;

@@ -43,11 +43,11 @@ public class StoryTests
 		Assert.False(GameScene.Psychopath.activeSelf);
 		Assert.True(Logged("sound paused on audioplayer"));
 		Assert.True(Logged("sound book once on audioplayer2"));
-		int played = EngineHost.Lines.Count(l => l == "sound music on audioplayer");
+		int played = EngineHost.Lines.Count(l => l == "sound night music on audioplayer");
 		EngineHost.Run(9.9f);
-		Assert.Equal(played, EngineHost.Lines.Count(l => l == "sound music on audioplayer"));
+		Assert.Equal(played, EngineHost.Lines.Count(l => l == "sound night music on audioplayer"));
 		EngineHost.Run(0.2f);
-		Assert.Equal(played + 1, EngineHost.Lines.Count(l => l == "sound music on audioplayer"));
+		Assert.Equal(played + 1, EngineHost.Lines.Count(l => l == "sound night music on audioplayer"));
 		Assert.Equal(0, EngineHost.Errors);
 	}
 

@@ -67,11 +67,7 @@ namespace UnityEngine
 				m.started = true;
 				Guard(m, "Start", () => m.CallHook("Start"));
 			}
-			foreach (AudioSource a in Live<AudioSource>().Where(a => !a.awoken))
-			{
-				a.awoken = true;
-				if (a.playOnAwake && a.clip != null && a.enabled) a.Play();
-			}
+			foreach (AudioSource a in Live<AudioSource>().Where(a => !a.awoken)) a.Awaken();
 			Physics.Simulate(Time.deltaTime);
 			foreach (AI.NavMeshAgent agent in Live<AI.NavMeshAgent>()) agent.Move(Time.deltaTime);
 			foreach (MonoBehaviour m in Behaviours().Where(b => b.started).ToList())
@@ -135,9 +131,11 @@ namespace UnityEngine
 
 		static IEnumerable<MonoBehaviour> Behaviours() { return Live<MonoBehaviour>(); }
 
-		internal static void Wake(MonoBehaviour m)
+		internal static void Wake(Component c)
 		{
-			if (m.destroyed) return;
+			if (c.destroyed) return;
+			var m = c as MonoBehaviour;
+			if (m == null) { c.Awaken(); return; }
 			if (!m.awoken)
 			{
 				m.awoken = true;

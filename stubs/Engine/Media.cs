@@ -166,6 +166,15 @@ namespace UnityEngine
 		public float volume = 1;
 		public bool playOnAwake = true;
 		internal bool awoken;
+
+		// Plays its clip when its object first becomes active; one in the scene as it loads (before
+		// the first frame) plays at the first frame, with the clip the host gave it.
+		internal override void Awaken()
+		{
+			if (awoken || Time.frameCount == 0) return;
+			awoken = true;
+			if (playOnAwake && clip != null && enabled) Play();
+		}
 		bool paused;
 		double startedAt = double.NegativeInfinity;
 
@@ -202,6 +211,12 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip oneShot, float volumeScale)
 		{
 			if (CanPlay()) EngineHost.Log("sound " + (oneShot == null ? "(none)" : oneShot.name) + " once on " + gameObject.name);
+		}
+
+		internal override void CopyState(Component from)
+		{
+			awoken = false;
+			Stop();
 		}
 
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)

@@ -93,6 +93,9 @@ namespace UnityEngine
 		public void SendMessageUpwards(string method, object value) { owner.SendMessageUpwards(method, value); }
 		public void SendMessageUpwards(string method, object value, SendMessageOptions options) { owner.SendMessageUpwards(method, value, options); }
 
+		// An engine component's part when its object becomes active (a script's is Awake and OnEnable).
+		internal virtual void Awaken() { }
+
 		// What Instantiate copies besides the fields: engine components deep-copy their own state here.
 		internal virtual void CopyState(Component from) { }
 	}
@@ -328,10 +331,10 @@ namespace UnityEngine
 
 		void Propagate(bool now)
 		{
-			foreach (MonoBehaviour m in components.OfType<MonoBehaviour>().ToList())
+			foreach (Component c in components.ToList())
 			{
-				if (now) EngineHost.Wake(m);
-				else
+				if (now) EngineHost.Wake(c);
+				else if (c is MonoBehaviour m)
 				{
 					if (m.enabled && m.awoken) m.CallHook("OnDisable");
 					m.StopAllCoroutines();
@@ -358,7 +361,7 @@ namespace UnityEngine
 			var c = (Component)Activator.CreateInstance(type);
 			c.owner = this;
 			components.Add(c);
-			if (c is MonoBehaviour m && activeInHierarchy) EngineHost.Wake(m);
+			if (activeInHierarchy) EngineHost.Wake(c);
 			return c;
 		}
 
@@ -489,7 +492,7 @@ namespace UnityEngine
 				if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
 			foreach (GameObject g in copy.Hierarchy().ToList())
 				if (g.activeInHierarchy)
-					foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>().ToList()) EngineHost.Wake(m);
+					foreach (Component c in g.components.ToList()) EngineHost.Wake(c);
 			return copy;
 		}
 
