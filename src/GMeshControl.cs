@@ -558,7 +558,7 @@ public partial class GMeshControl : MonoBehaviour
 				if (y > TopHex && x > LeftHex)
 				{
 					Vector3 chunkpos = (Vector3)GVertices[index];
-					DrawHexFeatures(x,y,chunkpos,_index);
+					DrawHexFeatures(adjacentx,adjacenty,chunkpos,_index);
 				}
 			}
 		}

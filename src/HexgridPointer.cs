@@ -60,7 +60,7 @@ public class HexgridPointer : MonoBehaviour {
 		{
 			var Sector = UnityRuntimeServices.GetProperty(GridProjector.GetComponent("GMeshControl"), "Sector");
 			hitSizeX = System.Convert.ToInt32(UnityRuntimeServices.GetProperty(GridProjector.GetComponent("GMeshControl"), "XSize"));
-			var hitSizeY = UnityRuntimeServices.GetProperty(GridProjector.GetComponent("GMeshControl"), "SizeY");
+			var hitSizeY = UnityRuntimeServices.GetProperty(GridProjector.GetComponent("GMeshControl"), "YSize");
 			// Each sector spans 32 cells; the offset is 32 * SecX - 1, clamped to 0 so sector 0
 			// starts at 0. With SecX 2 the offset is 63.
 			SectorOffsetX = (32 * System.Convert.ToInt32(UnityRuntimeServices.GetProperty(GridProjector.GetComponent("GMeshControl"), "SecX"))) - 1;
