@@ -540,10 +540,12 @@ namespace UnityEngine
 		static object Remap(object value, Dictionary<Object, Object> map)
 		{
 			if (value is Object o && map.TryGetValue(o, out Object copy)) return copy;
-			if (value is System.Array a && typeof(Object).IsAssignableFrom(a.GetType().GetElementType()))
+			// Arrays are copied, as the engine copies serialized fields.
+			if (value is System.Array a)
 			{
 				var n = (System.Array)a.Clone();
-				for (int i = 0; i < n.Length; i++) n.SetValue(Remap(n.GetValue(i), map), i);
+				if (n.Rank == 1 && typeof(Object).IsAssignableFrom(a.GetType().GetElementType()))
+					for (int i = 0; i < n.Length; i++) n.SetValue(Remap(n.GetValue(i), map), i);
 				return n;
 			}
 			return value;
