@@ -30,7 +30,11 @@ public Transform test;
 
 
  public void Awake () {
-
+target = GameObject.FindWithTag("Player").transform;
+targetgoodpos = target.GetComponent("Goodposition");
+movagent = GetComponent<NavMeshAgent>();
+animboss = GetComponent<Animator>();
+StartCoroutine (DelayBorn ());
  }
 
  public void Update () {

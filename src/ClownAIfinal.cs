@@ -23,6 +23,8 @@ public class ClownAIfinal : MonoBehaviour
 	{
 		// Distance within which the approach animation stops; randomized later by Randlim.
 		this.limit = 2;
+		this.movagent = GetComponent<NavMeshAgent>();
+		this.animboss = GetComponent<Animator>();
 		// Randlim runs first after 10 s, then every 30 s.
 		InvokeRepeating("Randlim", 10, 30);
 	}

@@ -23,7 +23,10 @@ public class FollowPlay : MonoBehaviour
 	
 	
 	public void Awake () {
-	
+		target = GameObject.FindWithTag("Player").transform;
+		targetgoodpos = target.GetComponent("Goodposition");
+		movagent = GetComponent<NavMeshAgent>();
+		animboss = GetComponent<Animator>();
 	}
 	
 	public void Update(){

@@ -35,6 +35,7 @@ public class animmecafolow : MonoBehaviour {
 		else
 			target = GameObject.FindWithTag (othetargettag).transform;
 		movagent = GetComponent<NavMeshAgent>();
+		animboss = GetComponent<Animator>();
 	}
 	
 	public virtual void  Update (){
