@@ -72,9 +72,12 @@ public static class Creatures
 		Robot.SetActive(true);
 
 		// Station north-east: the bubble, the chemist that attacks in place and the teddy bear.
-		Bubble = Body("bubble", 640, 646, 0, null, 1);
+		// The bubble floats a unit above the ground: each push sets it drifting at 1 unit/s.
+		Bubble = Body("bubble", 640, 643, 0, null, 1.5f);
+		Bubble.transform.position += Vector3.up;
 		var rb = Bubble.AddComponent<Rigidbody>();
-		rb.mass = 5;
+		rb.mass = 200;
+		rb.useGravity = false;
 		Bubble.AddComponent<bulle>().hands = Child(Bubble, "hands", 1).gameObject;
 		Bubble.transform.Find("hands").gameObject.SetActive(false);
 		Bubble.SetActive(true);
@@ -193,6 +196,7 @@ public static class Creatures
 		// The clown, the psychopath: asleep until the story wakes him.
 		var clown = GameScene.Psychopath;
 		Agent(clown);
+		clown.GetComponent<NavMeshAgent>().updateRotation = false;
 		clown.AddComponent<Animator>();
 		var reach = clown.AddComponent<SphereCollider>();
 		reach.isTrigger = true;
@@ -270,6 +274,8 @@ public static class Creatures
 		var g = Body(name, x, z, facing, GameScene.ZombieGroup.transform, 1.5f);
 		g.tag = "zombie";
 		Agent(g);
+		// Root motion: the script turns the body itself (OnAnimatorMove).
+		g.GetComponent<NavMeshAgent>().updateRotation = false;
 		g.AddComponent<Animator>();
 		Bones(g);
 		var ai = g.AddComponent<AIenemyfull>();
