@@ -71,9 +71,9 @@ public static class Creatures
 		meca.soundshoot = new AudioClip("robot shot", 1);
 		Robot.SetActive(true);
 
-		// Station north-east: the bubble, the chemist that attacks in place and the teddy bear.
-		// The bubble floats a unit above the ground: each push sets it drifting at 1 unit/s.
-		Bubble = Body("bubble", 640, 643, 0, null, 1.5f);
+		// Station north-east: the chemist that attacks in place and the teddy bear.
+		// The bubble behind the player floats a unit above the ground: each push sets it drifting at 1 unit/s.
+		Bubble = Body("bubble", 497, 503, 0, null, 1.5f);
 		Bubble.transform.position += Vector3.up;
 		var rb = Bubble.AddComponent<Rigidbody>();
 		rb.mass = 200;
@@ -375,8 +375,8 @@ public static class Creatures
 	{
 		Soundgroup.GetComponent<AudioSource>().Play();
 		Bat.SendMessage("OnBecameInvisible");
-		Debug.Log("-- the player stands among the zombies");
-		Run(9);
+		Debug.Log("-- the player stands among the zombies; a bubble drifts at him");
+		Run(13);
 		Debug.Log("-- the player runs east to the walking machine");
 		Walk(618, 500, 3, Robot);
 		Run(5);
@@ -400,11 +400,6 @@ public static class Creatures
 		Run(1);
 		Boar.SendMessage("ApplyDamage");
 		Run(3);
-		Debug.Log("-- the player waits by the bubble");
-		Walk(640, 640, 2, Bubble);
-		Run(Mathf.Max(0, 43 - Time.time));
-		Walk(660, 640, 1);
-		Run(4);
 		Debug.Log("-- the player meets the riders");
 		Meet(Tractor, 3);
 		Run(3);

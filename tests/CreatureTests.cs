@@ -444,13 +444,12 @@ public class CreatureTests
 	{
 		GameScene.Build();
 		var hands = Creatures.Bubble.transform.Find("hands").gameObject;
-		Put(P, 640, 640);
 		Creatures.Run(10);
 		Assert.False(hands.activeSelf);
-		Creatures.Run(1.5f);
+		Creatures.Run(3);
 		Assert.Contains(5, Hurts());
 		Assert.True(hands.activeSelf);
-		Put(P, 660, 640);
+		Put(P, 520, 500);
 		Creatures.Run(2.9f);
 		Assert.True(hands.activeSelf);
 		Creatures.Run(0.2f);
