@@ -13,21 +13,14 @@ public static class Creatures
 	public static GameObject Boar, Hound, Bat, Bubble, Teddy, Chemist, Baseback, Soundgroup;
 	public static Transform Dog, Explosion;
 
-	// The player's health lies outside the scripts: this stand-in only tells of the damage.
-	public class Wounds : MonoBehaviour
-	{
-		public void ApplyDamage(int damage) { Debug.Log("player takes " + damage + " damage"); }
-	}
-
 	static Transform PlayerT { get { return GameScene.Player.transform; } }
 	static Collider PlayerCollider { get { return GameScene.Player.GetComponent<Collider>(); } }
 
 	public static void Build()
 	{
 		inside.Clear();
-		GameScene.Player.AddComponent<Wounds>();
-		foreach (Type effect in new[] { typeof(MotionBlur), typeof(Grayscale), typeof(SepiaTone), typeof(BlurEffect) })
-			((Behaviour)GameScene.WeaponCamera.AddComponent(effect)).enabled = false;
+		// The player's health lies outside the scripts: the host logs the damage that reaches him.
+		EngineHost.Watch("ApplyDamage");
 		Baseback = new GameObject("baseback");
 		Baseback.tag = "baseback";
 		Baseback.transform.position = Ground(450, 450);
@@ -394,6 +387,8 @@ public static class Creatures
 		Walk(640, 620, 1, Teddy);
 		Run(1);
 		Debug.Log("-- the boar flees the player, then the horror takes it; the player shoots it");
+		// An animal explodes 50 s after it comes: a new boar comes where the first one was.
+		if (!Boar) Boar = Animal("boar", 680, 660, false);
 		Meet(Boar, 2);
 		Run(1);
 		Boar.SendMessage("Horror", 0);
@@ -432,10 +427,5 @@ public static class Creatures
 		Meet(Villager, 1);
 		Villager.SendMessage("CrossEffect");
 		Run(3);
-		Debug.Log("-- the witch can be killed now: the player runs into her");
-		GameScene.WitchBoss.SendMessage("Final");
-		Meet(GameScene.WitchBoss, 4);
-		GameScene.WitchBoss.SendMessage("OnCollisionEnter", new Collision(PlayerCollider));
-		Run(4);
 	}
 }

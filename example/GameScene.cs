@@ -52,6 +52,10 @@ public static class GameScene
 		WeaponCamera = new GameObject("Weapon Camera", typeof(Camera));
 		WeaponCamera.transform.parent = MainCamera.transform;
 		WeaponCamera.transform.localPosition = Vector3.zero;
+		// The camera effects, off until a script turns them on; the sun shafts are on.
+		foreach (System.Type effect in new[] { typeof(MotionBlur), typeof(Grayscale), typeof(SepiaTone), typeof(BlurEffect) })
+			((Behaviour)WeaponCamera.AddComponent(effect)).enabled = false;
+		WeaponCamera.AddComponent<SunShafts>();
 
 		WitchBoss = Slot("witchboss", false);
 		Psychopath = Slot("psychopath", false);
@@ -80,7 +84,8 @@ public static class GameScene
 	{
 		Build();
 		Spawners.Play();
-		Creatures.Play();
 		Story.Play();
+		Creatures.Play();
+		Story.Win();
 	}
 }

@@ -107,8 +107,6 @@ public static class Spawners
 		GameScene.AnimalBoss.AddComponent<animalsappearmanager>().prefabeffects = new[] { animal.transform };
 		GameScene.SkyBoss.AddComponent<Sky>();
 		GameScene.SkyBoss.AddComponent<AudioSource>();
-		GameScene.WeaponCamera.AddComponent<Grayscale>();
-		GameScene.WeaponCamera.AddComponent<SunShafts>();
 		var sky = GameScene.SkyBoss.AddComponent<thundereffect>();
 		sky.sounds = new[] { new AudioClip("thunder", 4), new AudioClip("rumble", 6) };
 		sky.weapcam = GameScene.WeaponCamera;

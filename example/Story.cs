@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 // The story in the game's scene: bossofthegame on the Player, wired to the bosses, the HUD, the
 // message prefabs, the music (the spawners' players) and the menu object; five books around the map; the save, the FPS
-// display, the cursor fix and the book counter's GUIText. Play picks the books up and touches the
+// display, the cursor fix and the book counter's GUIText. Play picks the books up; Win touches the
 // witch.
 public static class Story
 {
@@ -87,16 +87,29 @@ public static class Story
 	{
 		Debug.Log("-- the story: the intro's credits, five books, then the witch");
 		GameScene.Player.SendMessage("intro");
-		EngineHost.Run(36, 0.05f);
+		Wait(36);
 		foreach (GameObject book in Books)
 		{
 			GameScene.Player.transform.position = book.transform.position + new Vector3(1, 0, 0);
 			book.SendMessage("PickUpItem");
-			EngineHost.Run(26, 0.05f);
+			Wait(26);
 		}
+	}
+
+	// The player touches the witch, killable since the fifth book, and wins.
+	public static void Win()
+	{
+		Debug.Log("-- the story: the player touches the witch");
 		GameObject witch = GameScene.WitchBoss;
 		GameScene.Player.transform.position = witch.transform.position + new Vector3(0, 0, -1);
 		witch.SendMessage("OnCollisionEnter", new Collision(GameScene.Player.GetComponent<Collider>()));
-		EngineHost.Run(45, 0.05f);
+		Wait(15);
+	}
+
+	// Frames until the game's own (scaled) time has gone on by the given seconds.
+	static void Wait(float seconds)
+	{
+		float end = Time.time + seconds;
+		while (Time.time < end) EngineHost.Step(0.05f);
 	}
 }

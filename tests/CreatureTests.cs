@@ -24,8 +24,8 @@ public class CreatureTests
 	static List<int> Hurts(string after = null)
 	{
 		var l = EngineHost.Lines;
-		return Enumerable.Range(0, l.Count).Where(i => l[i].StartsWith("player takes ") && (after == null || i > 0 && l[i - 1].Contains(after)))
-			.Select(i => int.Parse(l[i].Split(' ')[2])).ToList();
+		return Enumerable.Range(0, l.Count).Where(i => l[i].StartsWith("ApplyDamage ") && l[i].EndsWith(" reaches Player") && (after == null || i > 0 && l[i - 1].Contains(after)))
+			.Select(i => int.Parse(l[i].Split(' ')[1])).ToList();
 	}
 
 	static object Field(object o, string name)
@@ -263,13 +263,14 @@ public class CreatureTests
 		Put(P, 900, 840);
 		Creatures.Run(3);
 		Assert.Equal(30, Agent(v).speed);
+		int songs = Count("sound villager song");
 		v.SendMessage("CrossEffect");
 		Assert.Equal(0.4f, Time.timeScale);
 		var field = v.transform.Find("cross field").gameObject;
 		Assert.True(field.activeSelf && Agent(v).isStopped);
 		Creatures.Run(5 / 0.4f + 0.1f);
 		Assert.False(field.activeSelf);
-		Assert.Equal(1, Count("sound villager song"));
+		Assert.Equal(songs + 1, Count("sound villager song"));
 	}
 
 	[Fact]

@@ -73,8 +73,7 @@ public class SpawnerTests
 	{
 		Scene();
 		EngineHost.Run(10.2f, 0.05f);
-		Transform animal = GameScene.AnimalBoss.transform.GetChild(0);
-		Assert.Equal("animal(Clone)", animal.name);
+		Transform animal = GameScene.AnimalBoss.transform.Find("animal(Clone)");
 		Assert.InRange(From(animal.position).magnitude, 79, 81);
 		Assert.Equal(Ground(animal.position), animal.position.y, 2);
 		Assert.Equal(0, EngineHost.Errors);
@@ -296,7 +295,7 @@ public class SpawnerTests
 		Assert.Equal(1, EngineHost.Lines.Count(l => l == "sound wind howl on sound spot(Clone)" || l == "sound far bells on sound spot(Clone)"));
 		EngineHost.Run(29.9f, 0.05f);
 		Assert.Single(Clones("sound spot"));
-		EngineHost.Run(60, 0.05f);
+		for (int i = 0; i < 1200 && Clones("sound spot").Count < 2; i++) EngineHost.Step(0.05f);
 		Assert.Equal(2, Clones("sound spot").Count);
 	}
 

@@ -21,6 +21,16 @@ namespace UnityEngine
 		public static bool Echo;
 		public static int Errors;
 
+		static readonly HashSet<string> watched = new HashSet<string>();
+
+		// Logs each message of this name that reaches an object, received or not: a host's view of
+		// messages whose receivers lie outside the scripts (such as the player's health).
+		public static void Watch(string method) { watched.Add(method); }
+		internal static void Sent(GameObject g, string method, object value)
+		{
+			if (watched.Contains(method)) Log(method + " " + value + " reaches " + g.name);
+		}
+
 		public static void Log(string line)
 		{
 			Lines.Add(line);
@@ -32,6 +42,7 @@ namespace UnityEngine
 		{
 			objects.Clear();
 			doomed.Clear();
+			watched.Clear();
 			Lines.Clear();
 			Errors = 0;
 			Time.Reset();

@@ -459,6 +459,7 @@ namespace UnityEngine
 		internal static bool Deliver(GameObject g, string method, object value)
 		{
 			if (!g.activeInHierarchy) return false;
+			EngineHost.Sent(g, method, value);
 			bool received = false;
 			foreach (MonoBehaviour c in g.components.OfType<MonoBehaviour>().ToList())
 			{
