@@ -94,9 +94,7 @@ namespace Boo.Lang.Runtime
 		/// <summary>
 		/// Applies a binary operator given by its method name, such as "op_Division". A static
 		/// operator method on either operand's type is used when one accepts both values (for
-		/// example Vector3 / float, or Vector3 / int through int to float). Otherwise two numbers
-		/// are combined arithmetically in the wider of their types, at least int, so 7 / 2 is 3
-		/// and 7 / 2f is 3.5f, and op_Addition with a string concatenates.
+		/// example Vector3 / float, or Vector3 / int through int to float).
 		/// </summary>
 		public static object InvokeBinaryOperator(string operatorName, object lhs, object rhs)
 		{
@@ -104,14 +102,6 @@ namespace Boo.Lang.Runtime
 			MethodInfo method = BestOperator(operatorName, args);
 			if (method != null)
 				return Call(method, null, args);
-			if (IsNumber(lhs) && IsNumber(rhs))
-			{
-				object result = Arithmetic(operatorName, lhs, rhs);
-				if (result != null)
-					return result;
-			}
-			if (operatorName == "op_Addition" && (lhs is string || rhs is string))
-				return string.Concat(lhs, rhs);
 			throw new InvalidOperationException("No operator " + operatorName + " for "
 				+ (lhs == null ? "null" : lhs.GetType().FullName) + " and "
 				+ (rhs == null ? "null" : rhs.GetType().FullName) + ".");
@@ -140,12 +130,7 @@ namespace Boo.Lang.Runtime
 			if (rhs == null)
 				return lhs.Equals(null);
 			if (IsNumber(lhs) && IsNumber(rhs))
-			{
-				TypeCode common = Promote(Type.GetTypeCode(lhs.GetType()), Type.GetTypeCode(rhs.GetType()));
-				if (common == TypeCode.Double || common == TypeCode.Single)
-					return Convert.ToDouble(lhs, CultureInfo.InvariantCulture) == Convert.ToDouble(rhs, CultureInfo.InvariantCulture);
-				return Convert.ToDecimal(lhs, CultureInfo.InvariantCulture) == Convert.ToDecimal(rhs, CultureInfo.InvariantCulture);
-			}
+				return Convert.ToDouble(lhs, CultureInfo.InvariantCulture) == Convert.ToDouble(rhs, CultureInfo.InvariantCulture);
 			object[] args = new object[] { lhs, rhs };
 			MethodInfo equality = BestOperator("op_Equality", args);
 			if (equality != null && equality.ReturnType == typeof(bool))
@@ -352,95 +337,6 @@ namespace Boo.Lang.Runtime
 			for (int i = 0; i < args.Length; i++)
 				converted[i] = Coerce(args[i], parameters[i].ParameterType);
 			return method.Invoke(instance, BindingFlags.DoNotWrapExceptions, null, converted, null);
-		}
-
-		static object Arithmetic(string operatorName, object lhs, object rhs)
-		{
-			CultureInfo c = CultureInfo.InvariantCulture;
-			switch (Promote(Type.GetTypeCode(lhs.GetType()), Type.GetTypeCode(rhs.GetType())))
-			{
-				case TypeCode.Double:
-				{
-					double a = Convert.ToDouble(lhs, c), b = Convert.ToDouble(rhs, c);
-					switch (operatorName)
-					{
-						case "op_Addition": return a + b;
-						case "op_Subtraction": return a - b;
-						case "op_Multiply": return a * b;
-						case "op_Division": return a / b;
-						case "op_Modulus": return a % b;
-					}
-					return null;
-				}
-				case TypeCode.Single:
-				{
-					float a = Convert.ToSingle(lhs, c), b = Convert.ToSingle(rhs, c);
-					switch (operatorName)
-					{
-						case "op_Addition": return a + b;
-						case "op_Subtraction": return a - b;
-						case "op_Multiply": return a * b;
-						case "op_Division": return a / b;
-						case "op_Modulus": return a % b;
-					}
-					return null;
-				}
-				case TypeCode.Decimal:
-				{
-					decimal a = Convert.ToDecimal(lhs, c), b = Convert.ToDecimal(rhs, c);
-					switch (operatorName)
-					{
-						case "op_Addition": return a + b;
-						case "op_Subtraction": return a - b;
-						case "op_Multiply": return a * b;
-						case "op_Division": return a / b;
-						case "op_Modulus": return a % b;
-					}
-					return null;
-				}
-				case TypeCode.Int64:
-				{
-					long a = Convert.ToInt64(lhs, c), b = Convert.ToInt64(rhs, c);
-					switch (operatorName)
-					{
-						case "op_Addition": return a + b;
-						case "op_Subtraction": return a - b;
-						case "op_Multiply": return a * b;
-						case "op_Division": return a / b;
-						case "op_Modulus": return a % b;
-					}
-					return null;
-				}
-				default:
-				{
-					int a = Convert.ToInt32(lhs, c), b = Convert.ToInt32(rhs, c);
-					switch (operatorName)
-					{
-						case "op_Addition": return a + b;
-						case "op_Subtraction": return a - b;
-						case "op_Multiply": return a * b;
-						case "op_Division": return a / b;
-						case "op_Modulus": return a % b;
-					}
-					return null;
-				}
-			}
-		}
-
-		// The type two numbers are combined in: double, float or decimal if either is one, else
-		// long if either needs more than an int (uint, long, ulong; a ulong above long.MaxValue
-		// throws OverflowException), else int.
-		static TypeCode Promote(TypeCode a, TypeCode b)
-		{
-			if (a == TypeCode.Double || b == TypeCode.Double)
-				return TypeCode.Double;
-			if (a == TypeCode.Single || b == TypeCode.Single)
-				return TypeCode.Single;
-			if (a == TypeCode.Decimal || b == TypeCode.Decimal)
-				return TypeCode.Decimal;
-			if (a >= TypeCode.UInt32 || b >= TypeCode.UInt32)
-				return TypeCode.Int64;
-			return TypeCode.Int32;
 		}
 
 		// C#'s implicit numeric conversions.
