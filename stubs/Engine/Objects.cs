@@ -40,15 +40,15 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return Instantiate(original, null);
+			return Copy(original, null);
 		}
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			return Instantiate(original, (Func<Transform, bool>)(t => { t.position = position; t.rotation = rotation; return true; }));
+			return Copy(original, t => { t.position = position; t.rotation = rotation; });
 		}
 
-		static T Instantiate<T>(T original, Func<Transform, bool> place) where T : Object
+		static T Copy<T>(T original, Action<Transform> place) where T : Object
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -482,7 +482,7 @@ namespace UnityEngine
 			return false;
 		}
 
-		internal static GameObject Clone(GameObject source, Func<Transform, bool> place)
+		internal static GameObject Clone(GameObject source, Action<Transform> place)
 		{
 			var map = new Dictionary<Object, Object>();
 			GameObject copy = CopyTree(source, null, map);
