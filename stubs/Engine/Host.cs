@@ -228,7 +228,6 @@ namespace UnityEngine
 		static double real;
 		public static float time { get { return (float)now; } }
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float timeScale = 1;
 		public static float realtimeSinceStartup { get { return (float)real; } }
 		public static int frameCount { get; private set; }
@@ -237,7 +236,6 @@ namespace UnityEngine
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
 			deltaTime = dt * timeScale;
 			now += deltaTime;
 			real += dt;

@@ -34,7 +34,6 @@ namespace UnityEngine
 	}
 
 	public enum WrapMode { Once = 1, Loop = 2 }
-	public enum QueueMode { CompleteOthers, PlayNow }
 
 	public class AnimationClip : Object
 	{
@@ -77,14 +76,12 @@ namespace UnityEngine
 
 		public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
 		public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
-		public bool isPlaying { get { return current != null || states.Any(s => s.enabled); } }
 
 		public bool IsPlaying(string name)
 		{
 			return current != null && current.name == name || states.Any(s => s.name == name && s.enabled);
 		}
 
-		public bool Play() { return current != null || states.Count > 0 && Play(states[0].name); }
 		public bool Play(string name)
 		{
 			AnimationState s = this[name];
@@ -98,7 +95,6 @@ namespace UnityEngine
 		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fadeLength) { Play(name); }
 
-		public void Blend(string name) { Blend(name, 1, 0.3f); }
 		public void Blend(string name, float targetWeight, float fadeLength)
 		{
 			AnimationState s = this[name];
@@ -107,17 +103,14 @@ namespace UnityEngine
 			s.weight = targetWeight;
 		}
 
-		public AnimationState PlayQueued(string name) { return PlayQueued(name, QueueMode.CompleteOthers); }
-		public AnimationState PlayQueued(string name, QueueMode mode)
+		public AnimationState PlayQueued(string name)
 		{
 			AnimationState s = this[name];
 			if (s == null) return null;
-			if (current == null || mode == QueueMode.PlayNow) Start(s);
+			if (current == null) Start(s);
 			else queue.Add(s);
 			return s;
 		}
-
-		public void Stop() { current = null; queue.Clear(); foreach (var s in states) s.enabled = false; }
 
 		void Start(AnimationState s)
 		{
@@ -238,7 +231,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-		public Texture mainTexture;
 
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 		public void SetTextureOffset(string name, Vector2 offset) { offsets[name] = offset; }
@@ -290,14 +282,6 @@ namespace UnityEngine
 		public int[] triangles = new int[0];
 		public Vector2[] uv = new Vector2[0];
 		public Vector3[] normals = new Vector3[0];
-
-		public void Clear()
-		{
-			vertices = new Vector3[0];
-			triangles = new int[0];
-			uv = new Vector2[0];
-			normals = new Vector3[0];
-		}
 
 		// Each vertex's normal: the sum of the faces around it, normalised.
 		public void RecalculateNormals()

@@ -10,14 +10,11 @@ namespace UnityEngine.AI
 	public struct NavMeshHit
 	{
 		public Vector3 position;
-		public float distance;
-		public bool hit;
 	}
 
 	public class NavMeshPath
 	{
 		internal Vector3[] points = new Vector3[0];
-		public Vector3[] corners { get { return (Vector3[])points.Clone(); } }
 	}
 
 	public class NavMesh
@@ -51,8 +48,6 @@ namespace UnityEngine.AI
 			float d = Vector3.Distance(p, sourcePosition);
 			if (d > maxDistance) return false;
 			hit.position = p;
-			hit.distance = d;
-			hit.hit = true;
 			return true;
 		}
 	}
@@ -61,7 +56,6 @@ namespace UnityEngine.AI
 	{
 		public float speed = 3.5f;
 		public float angularSpeed = 120;
-		public float stoppingDistance;
 		public bool isStopped;
 		public bool updateRotation = true;
 		Vector3 setVelocity;
@@ -131,7 +125,6 @@ namespace UnityEngine.AI
 			return true;
 		}
 
-		public void ResetPath() { path = null; }
 		public void Stop() { isStopped = true; }
 		public void Resume() { isStopped = false; }
 
@@ -147,7 +140,7 @@ namespace UnityEngine.AI
 			transform.position = NavMesh.Ground(next.x, next.z);
 			if (updateRotation && d.sqrMagnitude > 1e-8f)
 				transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(d), angularSpeed * dt);
-			if (d.magnitude <= Mathf.Max(step, stoppingDistance, 0.01f))
+			if (d.magnitude <= Mathf.Max(step, 0.01f))
 			{
 				path = null;
 				setVelocity = Vector3.zero;

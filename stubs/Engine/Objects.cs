@@ -114,7 +114,6 @@ namespace UnityEngine
 					m.CallHook(value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled { get { return isEnabled && owner != null && owner.activeInHierarchy; } }
 	}
 
 	public class YieldInstruction { }
@@ -167,11 +166,6 @@ namespace UnityEngine
 		{
 			invocations.Add(new Invocation { method = method, at = Time.time + time, rate = repeatRate });
 		}
-		public void CancelInvoke() { invocations.Clear(); }
-		public void CancelInvoke(string method) { invocations.RemoveAll(i => i.method == method); }
-		public bool IsInvoking(string method) { return invocations.Any(i => i.method == method); }
-
-		public static void print(object message) { Debug.Log(message); }
 
 		// Calls a script method of this name with no argument; a coroutine is started.
 		internal void CallHook(string method)
@@ -195,7 +189,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			Vector3 pos = position;
@@ -226,11 +219,8 @@ namespace UnityEngine
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
@@ -257,8 +247,8 @@ namespace UnityEngine
 			if (relativeTo == Space.Self) localRotation = localRotation * q;
 			else rotation = q * rotation;
 		}
+
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
 
 		public void Translate(Vector3 t) { Translate(t, Space.Self); }
 		public void Translate(Vector3 t, Space relativeTo)
@@ -266,13 +256,6 @@ namespace UnityEngine
 			position += relativeTo == Space.Self ? TransformDirection(t) : t;
 		}
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-
-		public void LookAt(Transform target) { LookAt(target.position); }
-		public void LookAt(Vector3 worldPosition)
-		{
-			Vector3 d = worldPosition - position;
-			if (d != Vector3.zero) rotation = Quaternion.LookRotation(d);
-		}
 
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
