@@ -252,6 +252,15 @@ public class CreatureTests
 	}
 
 	[Fact]
+	public void DogRunningUpARiseTiltsAboutAsMuchAsTheSlope()
+	{
+		GameScene.Build();
+		var dog = Object.Instantiate(Creatures.Dog, P.position + new Vector3(30, 0, 0), Quaternion.identity);
+		Creatures.Run(1);
+		Assert.InRange(Angle(dog.up, Vector3.up), 1, 8);
+	}
+
+	[Fact]
 	public void VillagerGoresAndHitsInsideRunsAtThirtyFromAfarAndFreezesUnderTheCross()
 	{
 		GameScene.Build();
@@ -352,6 +361,17 @@ public class CreatureTests
 		Creatures.Run(3);
 		Assert.Equal(1, probe.got);
 		Assert.True(GameScene.WeaponCamera.GetComponent<SepiaTone>().enabled);
+	}
+
+	[Fact]
+	public void WitchBossTurningOnHerOwnFacesThePlayer()
+	{
+		GameScene.Build();
+		Agent(GameScene.WitchBoss).updateRotation = false;
+		GameScene.WitchBoss.SetActive(true);
+		Assert.InRange(Facing(GameScene.WitchBoss, P.position), 60, 65);
+		Creatures.Run(2);
+		Assert.True(Facing(GameScene.WitchBoss, P.position) < 3);
 	}
 
 	[Fact]

@@ -337,7 +337,7 @@ namespace UnityEngine
 			return Normalized(qx, qy, qz, qw);
 		}
 
-		static Quaternion Normalized(double qx, double qy, double qz, double qw)
+		internal static Quaternion Normalized(double qx, double qy, double qz, double qw)
 		{
 			double n = Math.Sqrt(qx * qx + qy * qy + qz * qz + qw * qw);
 			if (n < 1e-12) return identity;

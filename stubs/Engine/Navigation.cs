@@ -128,10 +128,13 @@ namespace UnityEngine.AI
 		public void Stop() { isStopped = true; }
 		public void Resume() { isStopped = false; }
 
-		// One frame: the agent walks toward its destination, turns toward it and keeps to the ground.
+		// One frame: the agent sets its object upright (keeping its heading), walks toward its
+		// destination, turns toward it and keeps to the ground.
 		internal void Move(float dt)
 		{
-			if (!enabled || path == null || isStopped) return;
+			if (!enabled) return;
+			if (updateRotation) transform.rotation = Quaternion.Euler(0, transform.eulerAngles.y, 0);
+			if (path == null || isStopped) return;
 			Vector3 to = destination;
 			Vector3 d = to - transform.position;
 			d.y = 0;

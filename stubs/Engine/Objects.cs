@@ -215,7 +215,11 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
-			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+			set
+			{
+				value = Quaternion.Normalized(value.x, value.y, value.z, value.w);
+				localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
+			}
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
