@@ -76,11 +76,11 @@ public class bearmanager : MonoBehaviour {
 			pref = (Transform)Instantiate(prefabbear,newPos, Quaternion.LookRotation(target.position - newPos));
 			pref.transform.parent = transform;
 			Debug.Log ("il y a un OURSSSSSS");
-			inmove = false;
 			// Each spawned bear is destroyed after t seconds, 45 from Approch, unless it removes
 			// itself first.
 			StartCoroutine(	DelayDestroy (pref.gameObject,t));
 			}
+		inmove = false;
 	}
 	public virtual void  RestartDelay (){
 		nexttimebreak = UnityEngine.Random.Range(minap,maxap);

@@ -97,9 +97,9 @@ public class floristmanager : MonoBehaviour
 			// Parented here so that SendMessageUpwards from the witch reaches this object and its
 			// ancestors.
 			pref.transform.parent = base.transform;
-			inmove = false;
 			StartCoroutine(DelayDestroy(pref.gameObject, t));
 		}
+		inmove = false;
 	}
 
 	public virtual void RestartDelay()
@@ -117,8 +117,8 @@ public class floristmanager : MonoBehaviour
 	{
 		yield return new WaitForSeconds(time);
 		((AudioSource)audioplayer.gameObject.GetComponent(typeof(AudioSource))).Play();
-		// The vanish effect spawns at the pose of pref, the most recently spawned witch.
-		UnityEngine.Object.Instantiate(prefdispear, pref.transform.position, pref.transform.rotation);
+		// The vanish effect spawns at the pose of go, the witch being destroyed.
+		UnityEngine.Object.Instantiate(prefdispear, go.transform.position, go.transform.rotation);
 		// DontRequireReceiver avoids an error when nothing handles RestoreCam.
 		go.SendMessageUpwards("RestoreCam", 0, SendMessageOptions.DontRequireReceiver);
 		UnityEngine.Object.Destroy(go);

@@ -212,6 +212,41 @@ public class SpawnerTests
 	}
 
 	[Fact]
+	public void TwoWitchesAtOnceEachVanishWhereSheStood()
+	{
+		Scene();
+		GameScene.FloristManager.SetActive(true);
+		GameScene.FloristManager.SendMessage("Firstappear");
+		EngineHost.Run(5, 0.05f);
+		GameScene.FloristManager.SendMessage("Firstappear");
+		EngineHost.Run(30.1f, 0.05f);
+		Vector3 first = GameScene.FloristManager.transform.GetChild(0).position;
+		Player.position += new Vector3(10, 0, 0);
+		EngineHost.Run(20, 0.05f);
+		Assert.True(Vector3.Distance(first, Clones("vanish smoke").Single().position) < 0.05f);
+	}
+
+	[Fact]
+	public void BearAndWitchComeAgainAfterAPlacementOffTheWalkableAreaFails()
+	{
+		Scene();
+		Player.position = new Vector3(1010, Ground(new Vector3(1010, 0, 500)), 500);
+		Player.rotation = Quaternion.Euler(0, 90, 0);
+		foreach (GameObject boss in new[] { GameScene.BearBoss, GameScene.FloristManager })
+		{
+			boss.SetActive(true);
+			boss.SendMessage("Firstappear");
+		}
+		EngineHost.Run(35.1f, 0.05f);
+		Assert.Equal(1, Heard("bear growl once"));
+		Assert.Equal(0, GameScene.BearBoss.transform.childCount + GameScene.FloristManager.transform.childCount);
+		Player.position = new Vector3(500, Ground(new Vector3(500, 0, 500)), 500);
+		bool bear = false, witch = false;
+		RunUntil(() => (bear |= GameScene.BearBoss.transform.childCount > 0) & (witch |= GameScene.FloristManager.transform.childCount > 0), 216);
+		Assert.True(bear && witch);
+	}
+
+	[Fact]
 	public void PlantsRingAStandingPlayerLieAheadOfAWalkingOneAndComeSoonerAndCloserPerLevel()
 	{
 		Scene();
