@@ -91,15 +91,15 @@ public class bossofthegame : MonoBehaviour
 		if (((Message)  as  UnityEngine.Object)) {
 			Destroy (((Message) as Component).gameObject);
 		}
-		Message = Instantiate (preflittlemessage);
+		Transform mess = Message = Instantiate (preflittlemessage);
 		// The new instance is on screen for one second before its text is filled in.
 		yield return new  WaitForSeconds (1);
-		((GUIText)Message.GetComponent (typeof(GUIText))).text = txt;
+		((GUIText)mess.GetComponent (typeof(GUIText))).text = txt;
 		yield return new  WaitForSeconds (5);
 		// The object may already be gone after the five-second wait, so it is checked again before
 		// destroying.
-		if (((Message)  as  UnityEngine.Object)) {
-			Destroy (((Message) as Component).gameObject);
+		if (((mess)  as  UnityEngine.Object)) {
+			Destroy (((mess) as Component).gameObject);
 			Debug.LogError ("DESTROY MESSAGE");
 		}
 	}

@@ -210,6 +210,7 @@ public class villager : MonoBehaviour
 		// timeScale is global, so this slows every object in the scene.
 		Time.timeScale = 0.4f;
 		yield return new WaitForSeconds(0.5f);
+		Time.timeScale = 1f;
 	}
 
 	public virtual void Randomspeed()

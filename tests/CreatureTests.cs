@@ -279,6 +279,7 @@ public class CreatureTests
 		Assert.True(field.activeSelf && Agent(v).isStopped);
 		Creatures.Run(5 / 0.4f + 0.1f);
 		Assert.False(field.activeSelf);
+		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(songs + 1, Count("sound villager song"));
 	}
 

@@ -155,7 +155,10 @@ public class StoryTests
 		EngineHost.Run(1.1f);
 		GUIText little = EngineHost.Live<GUIText>().Single(t => t.name == "little message(Clone)");
 		Assert.Equal("second", little.text);
-		EngineHost.Run(5);
+		// The first call's end leaves the second message to its own six seconds.
+		EngineHost.Run(4);
+		Assert.True(little);
+		EngineHost.Run(1);
 		Assert.Empty(EngineHost.Live<GUIText>().Where(t => t.name == "little message(Clone)"));
 
 		Boss.Soundso(1);
