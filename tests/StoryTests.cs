@@ -95,7 +95,7 @@ public class StoryTests
 		Assert.False(GameScene.FloristManager.activeSelf);
 		Assert.False(Witch().iskillable);
 		Assert.Equal("3/5", HudBooks());
-		Assert.False(EngineHost.Lines.Any(l => l.StartsWith("text message(Clone)")));
+		Assert.DoesNotContain(EngineHost.Lines, l => l.StartsWith("text message(Clone)"));
 
 		GameScene.Player.SendMessage("RestoreSave", 5);
 		Assert.True(GameScene.FloristManager.activeSelf);
@@ -159,7 +159,7 @@ public class StoryTests
 		EngineHost.Run(4);
 		Assert.True(little);
 		EngineHost.Run(1);
-		Assert.Empty(EngineHost.Live<GUIText>().Where(t => t.name == "little message(Clone)"));
+		Assert.DoesNotContain(EngineHost.Live<GUIText>(), t => t.name == "little message(Clone)");
 
 		Boss.Soundso(1);
 		Assert.True(Logged("sound bell once on themix"));
