@@ -64,7 +64,7 @@ if (!iaminside) {
 		Errer();
 	}
  } else {
- StartCoroutine(Attack());
+ if (!indamage) StartCoroutine(Attack());
  
 	Vector3 direction = target.position - transform.position;
 	Quaternion rotation = Quaternion.LookRotation(direction) ;

@@ -55,7 +55,7 @@ public class HexgridPointer : MonoBehaviour {
 		if(!Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hitPoint, Mathf.Infinity)) return;
 		
 		var c = hitPoint.collider as MeshCollider;
-		var GridProjector = hitPoint.transform.parent.gameObject;
+		var GridProjector = hitPoint.transform.parent ? hitPoint.transform.parent.gameObject : null;
 		if(GridProjector)
 		{
 			var Sector = UnityRuntimeServices.GetProperty(GridProjector.GetComponent("GMeshControl"), "Sector");

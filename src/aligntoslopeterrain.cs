@@ -24,7 +24,7 @@ public class aligntoslopeterrain : MonoBehaviour
 			// weight is fixed from the start frame's deltaTime; later adjustSpeed changes do not
 			// affect it.
 			weight = Time.deltaTime * adjustSpeed;
-			toRotation = Quaternion.identity;
+			toRotation = transform.rotation;
 		}
 
 		void Update()

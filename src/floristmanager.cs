@@ -65,7 +65,7 @@ public class floristmanager : MonoBehaviour
 		int d = 5;
 		int t = 5;
 		// Ambient audio is paused and Musics[0] plays on the second player. DelayDestroy resumes
-		// the ambient audio.
+		// the ambient audio, or MoveTo at once when no witch is placed.
 		int noise = 20;
 		((AudioSource)audioplayer.gameObject.GetComponent(typeof(AudioSource))).Pause();
 		((AudioSource)audioplayer2.gameObject.GetComponent(typeof(AudioSource))).PlayOneShot(Musics[0]);
@@ -98,6 +98,10 @@ public class floristmanager : MonoBehaviour
 			// ancestors.
 			pref.transform.parent = base.transform;
 			StartCoroutine(DelayDestroy(pref.gameObject, t));
+		}
+		else
+		{
+			((AudioSource)audioplayer.gameObject.GetComponent(typeof(AudioSource))).Play();
 		}
 		inmove = false;
 	}

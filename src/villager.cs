@@ -148,13 +148,14 @@ public class villager : MonoBehaviour
 	public virtual void Check()
 	{
 		bool flag = true;
-		// With no path the agent stops and idles. Resume restarts it once a path exists.
+		// With no path the agent stops and idles. Resume restarts it once a path exists and no
+		// attack runs.
 		if (!(movagent.hasPath))
 		{
 			movagent.Stop();
 			((UnityEngine.Animation)GetComponent(typeof(UnityEngine.Animation))).CrossFade("idle");
 		}
-		else
+		else if (!(indamage))
 		{
 			movagent.Resume();
 		}

@@ -89,6 +89,7 @@ public class CreatureTests
 		z.SendMessage("OnTriggerEnter", PC);
 		Creatures.Run(6.1f);
 		Assert.Equal(3, Hurts("zombie bite once on zombie4").Count);
+		Assert.Equal(3, Count("zombie4: Attack True"));
 	}
 
 	[Fact]
@@ -266,7 +267,9 @@ public class CreatureTests
 		GameScene.Build();
 		var v = Creatures.Villager;
 		Put(P, 901, 900);
-		Creatures.Run(1.3f);
+		Creatures.Run(1.1f);
+		Assert.True(Agent(v).isStopped && Agent(v).hasPath);
+		Creatures.Run(0.2f);
 		Assert.Equal(new List<int> { 15 }, Hurts());
 		Assert.True(v.transform.Find("gore spot").Find("gore(Clone)") && v.transform.Find("gore spot2").Find("gore2(Clone)"));
 		Put(P, 900, 840);
@@ -506,6 +509,7 @@ public class CreatureTests
 		Vector3 p = Creatures.Cart.transform.position;
 		var n = new Vector3(GameScene.Height(p.x - 0.05f, p.z) - GameScene.Height(p.x + 0.05f, p.z), 0.1f, GameScene.Height(p.x, p.z - 0.05f) - GameScene.Height(p.x, p.z + 0.05f));
 		Assert.True(Angle(Creatures.Cart.transform.up, n) < 1);
+		Assert.True(Facing(Creatures.Cart, p + Vector3.right) < 1);
 	}
 
 	[Fact]

@@ -82,6 +82,11 @@ public class MapTests
 			Assert.False(pointer.Hide || map.MinimapActive);
 			Assert.Equal(hex, (pointer.WorldXCoord, pointer.WorldZCoord));
 		}
+		// A collider with no parent over a hex: the pointer keeps the hex it had.
+		new GameObject("lone", typeof(SphereCollider)).transform.position = Vector3.Lerp(Centre(5, 6), MapScene.MainCamera.transform.position, 0.5f);
+		Input.mousePosition = OnScreen(Centre(5, 6));
+		EngineHost.Step();
+		Assert.Equal((31, 31), (pointer.WorldXCoord, pointer.WorldZCoord));
 		// The minimap corner is right of MinimapOriginX and at or below MinimapOriginY, both included.
 		Input.mousePosition = new Vector3(map.MinimapOriginX, map.MinimapOriginY);
 		EngineHost.Step();

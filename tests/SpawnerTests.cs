@@ -247,6 +247,21 @@ public class SpawnerTests
 	}
 
 	[Fact]
+	public void WitchPlacedOffTheWalkableAreaPutsTheMusicBackAtOnce()
+	{
+		Scene();
+		Player.position = new Vector3(1010, Ground(new Vector3(1010, 0, 500)), 500);
+		Player.rotation = Quaternion.Euler(0, 90, 0);
+		Spawners.Music.Play();
+		GameScene.FloristManager.SetActive(true);
+		GameScene.FloristManager.SendMessage("Firstappear");
+		EngineHost.Run(35.1f, 0.05f);
+		Assert.Equal(1, Heard("witch song once on audioplayer2"));
+		Assert.Equal(0, GameScene.FloristManager.transform.childCount);
+		Assert.True(Spawners.Music.isPlaying);
+	}
+
+	[Fact]
 	public void PlantsRingAStandingPlayerLieAheadOfAWalkingOneAndComeSoonerAndCloserPerLevel()
 	{
 		Scene();
