@@ -69,7 +69,7 @@ if (!iaminside) {
 	Vector3 direction = target.position - transform.position;
 	Quaternion rotation = Quaternion.LookRotation(direction) ;
 
-rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime*20 );
+transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime*20 );
  }
  }
 

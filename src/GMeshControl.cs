@@ -781,7 +781,7 @@ public partial class GMeshControl : MonoBehaviour
          
         // Pixels are only set when the current point passes this bounds test. The line is still
         // stepped through to its end either way.
-        if (x0 >= 0 && x0 <= tex.width && y0 >= 0 && y0 <= tex.height)
+        if (x0 >= 0 && x0 < tex.width && y0 >= 0 && y0 < tex.height)
             tex.SetPixel(x0, y0, col);
         if (dx > dy) {
             int fraction = dy - (dx >> 1);
@@ -792,7 +792,7 @@ public partial class GMeshControl : MonoBehaviour
                 }
                 x0 += stepx;
                 fraction += dy;
-				if (x0 >= 0 && x0 <= tex.width && y0 >= 0 && y0 <= tex.height)
+				if (x0 >= 0 && x0 < tex.width && y0 >= 0 && y0 < tex.height)
 	                tex.SetPixel(x0, y0, col);
             }
         }
@@ -805,7 +805,7 @@ public partial class GMeshControl : MonoBehaviour
                 }
                 y0 += stepy;
                 fraction += dx;
-				if (x0 >= 0 && x0 <= tex.width && y0 >= 0 && y0 <= tex.height)
+				if (x0 >= 0 && x0 < tex.width && y0 >= 0 && y0 < tex.height)
 	                tex.SetPixel(x0, y0, col);
             }
         }

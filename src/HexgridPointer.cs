@@ -86,10 +86,8 @@ public class HexgridPointer : MonoBehaviour {
 			object hit = null;
 			
 			
-			// Picks the corner with the largest barycentric weight. The three tests are not
-			// exclusive: the later ones overwrite, so on a tie between y and z the third vertex
-			// wins, and if x ties with a larger one the first test still fires but is then
-			// replaced.
+			// Picks the corner with the largest barycentric weight. Exactly one test fires: a tie
+			// with x goes to the first vertex, and a tie between y and z to the third.
 			if (!(v.x < v.y) && !(v.x < v.z)) {                                     //first
 				hit = p0;
 				Vertex = a;
@@ -98,7 +96,7 @@ public class HexgridPointer : MonoBehaviour {
 				hit = p1;
 				Vertex = b;
 			}
-			if (!(v.z <= v.y) && !(v.z <= v.x))  {                                          //third
+			if (!(v.z < v.y) && !(v.z <= v.x))  {                                          //third
 				hit = p2;
 				Vertex = d;
 			}

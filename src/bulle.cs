@@ -54,7 +54,8 @@ public class bulle : MonoBehaviour
 	public virtual  void  OnTriggerEnter ( Collider c  )
 	{
 		if ((c.CompareTag("Player"))) {
-			target.SendMessageUpwards ("ApplyDamage", 5, SendMessageOptions.DontRequireReceiver);
+			target.SendMessageUpwards ("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
+			StopAllCoroutines ();
 			hands.SetActive (true);
 		}
 	}

@@ -104,12 +104,12 @@ public class DogAI : MonoBehaviour {
 	}
 
 	public virtual void Ragdollon () {
-		movagent.enabled = false;
 		foreach (Rigidbody c in GetComponentsInChildren(typeof(Rigidbody))) {
 			c.GetComponent<Rigidbody>().isKinematic = false;
 			c.GetComponent<Rigidbody>().velocity = movagent.desiredVelocity;
 			c.GetComponent<Rigidbody>().useGravity = true;
 		}
+		movagent.enabled = false;
 		// The loop includes this object's own body, so it is made kinematic again afterwards.
 		GetComponent<Rigidbody>().isKinematic = true;
 		gameObject.GetComponent<Collider>().enabled = false;

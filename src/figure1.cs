@@ -32,9 +32,8 @@ public class figure1 : MonoBehaviour
 		if (GameObject.FindGameObjectsWithTag(targettag).Length > 0 && !onlyPlayer)
 		{
 			UnityScript.Lang.Array array = (UnityScript.Lang.Array)(System.Array)GameObject.FindGameObjectsWithTag(targettag);
-			// Starts at int.MaxValue so the first live object always wins. Distances are truncated
-			// for the comparison, e.g. 7.9 is kept as 7.
-			int num = 2147483647;
+			// Starts at int.MaxValue so the first live object always wins.
+			float num = 2147483647;
 			int i = 0;
 			while (i < array.length)
 			{
@@ -43,7 +42,7 @@ public class figure1 : MonoBehaviour
 					float num2 = Vector3.Distance((Vector3)UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(array[i], "transform"), "position"), base.transform.position);
 					if (!(num <= num2))
 					{
-						num = (int)num2;
+						num = num2;
 						target = (Transform)RuntimeServices.Coerce(UnityRuntimeServices.GetProperty(array[i], "transform"), typeof(Transform));
 					}
 				}
