@@ -107,8 +107,8 @@ public class witchlast : MonoBehaviour {
 	
 	public void DogTo(int d, int noise){
 		bool innav = true;
-		// Integer Random.Range excludes the maximum, so distance is 50 to 69.
-		int distance = Random.Range(50,70);
+		// Integer Random.Range excludes the maximum, so distance is d - noise to d + noise - 1.
+		int distance = d + Random.Range(-noise,noise);
 		float angle = Random.value * 360;
 			Vector3 position = new Vector3();
 			// Angle 0 points along +z and 90 along +x. For distance 60 and angle 90, the dog is

@@ -345,7 +345,9 @@ public class CreatureTests
 		Creatures.Run(0.02f);
 		var dogs = EngineHost.Live<DogAI>();
 		Assert.Equal(3, dogs.Count);
-		Assert.All(dogs, d => Assert.InRange(Vector3.Distance(d.transform.position, P.position), 49, 70));
+		// Start asks for them at 50 ± 5, 70 ± 30 and 80 ± 30.
+		for (int i = 0; i < 3; i++)
+			Assert.InRange(Vector3.Distance(dogs[i].transform.position, P.position), new[] { 44, 39, 49 }[i], new[] { 55, 100, 110 }[i]);
 		var blur = GameScene.WeaponCamera.GetComponent<MotionBlur>();
 		Creatures.Run(1.1f);
 		Assert.True(blur.enabled);
