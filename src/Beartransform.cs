@@ -32,12 +32,11 @@ public class Beartransform : MonoBehaviour
 
 	public void Update()
 	{
-		bool flag = true;
 		Vector3 vector = target.position - transform.position;
 		Quaternion quaternion = Quaternion.LookRotation(vector);
 		transform.rotation = quaternion;
 		// The transform runs once, because init is set before the coroutine's first wait.
-		if (this.iaminside == flag && !this.init) StartCoroutine(transformbear());
+		if (this.iaminside && !this.init) StartCoroutine(transformbear());
 	}
 
 	public IEnumerator transformbear()

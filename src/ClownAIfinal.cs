@@ -31,15 +31,13 @@ public class ClownAIfinal : MonoBehaviour
 
 	public void Update()
 	{
-		bool flag = true;
 		if (!this.first)
 		{
 			// Spawns once, near the point 50 units ahead of the player, within a 40-unit search
 			// radius; retried each frame until a NavMesh point is found.
 			Vector3 vector = target.position + target.forward * 50;
 			NavMeshHit navMeshHit = default(NavMeshHit);
-			bool flag2 = NavMesh.SamplePosition(vector, out navMeshHit, 40, 1);
-			if (flag2 == flag)
+			if (NavMesh.SamplePosition(vector, out navMeshHit, 40, 1))
 			{
 				this.first = true;
 				vector = navMeshHit.position;
@@ -51,7 +49,7 @@ public class ClownAIfinal : MonoBehaviour
 		this.movagent.SetDestination(target.position);
 		Check();
 		// indamage blocks another attack until the 2 s wait ends.
-		if (this.iaminside == flag && !this.indamage) StartCoroutine(Damage());
+		if (this.iaminside && !this.indamage) StartCoroutine(Damage());
 	}
 
 	public void OnAnimatorMove()
@@ -82,8 +80,7 @@ public class ClownAIfinal : MonoBehaviour
 
 	public void Randlim()
 	{
-		bool flag = true;
-		if (this.firstshoot == flag)
+		if (this.firstshoot)
 		{
 			// Integer range, so 4 to 11.
 			this.limit = UnityEngine.Random.Range(4, 12);

@@ -16,8 +16,7 @@ public class FS_rotateThis : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool flag = true;
-		if (local == flag)
+		if (local)
 		{
 			// The speeds are degrees per second, scaled by deltaTime. Here the turn is about the
 			// object's own axes.

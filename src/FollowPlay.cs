@@ -30,8 +30,6 @@ public class FollowPlay : MonoBehaviour
 	}
 	
 	public void Update(){
-		var to = true;
-		
 		// Maps agent speed to animation speed: 0 gives 1, 3.2 gives 2.
 		var animbossvit = ((movagent.desiredVelocity.magnitude)/3.2f)+1;
 		((Animator)animboss).SetFloat("Speed" , animbossvit);
@@ -39,14 +37,12 @@ public class FollowPlay : MonoBehaviour
 		DetectAll();
 		
 	    // Once detected, the path is recalculated every frame; otherwise the creature wanders.
-	    if(detected == to)Makepath();
+	    if(detected)Makepath();
 	    
 	    else Errer();       
 	}
 	
 	public void Errer(){
-		
-		var t = true;
 		
 		// errance blocks a new wander target until Searchfor clears it five seconds later.
 		if(!errance)
@@ -64,11 +60,11 @@ public class FollowPlay : MonoBehaviour
         	NavMeshHit hiterrance;
 			
 			// Searches within 10 units, in navmesh area bit 0 only.
-			if (NavMesh.SamplePosition (sampleerrance, out hiterrance , 10, 1) == t) 
+			if (NavMesh.SamplePosition (sampleerrance, out hiterrance , 10, 1)) 
 			{
 				
         		var pathErrance = new NavMeshPath();
-        		if (movagent.CalculatePath(hiterrance.position, pathErrance) == t) {
+        		if (movagent.CalculatePath(hiterrance.position, pathErrance)) {
         	   		movagent.SetPath(pathErrance);
         			errance = true;
         			StartCoroutine(Searchfor());
@@ -96,10 +92,8 @@ public class FollowPlay : MonoBehaviour
 	}
 	
 	public void Makepath (){
-	    var to = true;
-	    
 		var path = new NavMeshPath();
-		if (movagent.CalculatePath (((Goodposition)targetgoodpos).goodposvecto, path) == to) {
+		if (movagent.CalculatePath (((Goodposition)targetgoodpos).goodposvecto, path)) {
 			Debug.Log("havepath");
 	   		movagent.SetPath(path);
 		}

@@ -15,10 +15,9 @@ public class Goodposition : MonoBehaviour
 	}
 	
 	public void GoodPos (){
-		var to = true;
 		NavMeshHit hit;
 		// Nearest navmesh point within 10 units; if none is found, the last value is kept.
-		if (NavMesh.SamplePosition (transform.position , out hit , 10, 1) == to) goodposvecto = hit.position;
+		if (NavMesh.SamplePosition (transform.position , out hit , 10, 1)) goodposvecto = hit.position;
 	}
 
 }

@@ -118,9 +118,7 @@ public class animalflying : MonoBehaviour {
 	 
 	
  	public void  OnCollisionEnter ( Collision collision  ){
-		bool yy = true;
-		 
-		if ( deathoncol == yy ) {
+		if ( deathoncol ) {
 			animalinside.GetComponent<Animation>().CrossFade("death");
 			dead = true;
 			gameObject.GetComponent<Rigidbody>().useGravity = true;

@@ -37,8 +37,6 @@ public class animalsappearmanager : MonoBehaviour {
 	
 	
 	public void  Effects (float d, float noise,float t){
-		var yy = true;
- 
 		timetobreak= Time.time + nexttimebreak;
 		var randsound = UnityEngine.Random.Range(0,prefabeffects.Length);
  
@@ -57,7 +55,7 @@ public class animalsappearmanager : MonoBehaviour {
         // Snaps to the navmesh within 10 units, area mask 1; if nothing is found, this cycle
         // spawns nothing but the timer is already reset.
         var samples = NavMesh.SamplePosition(pos, out NavInfo, 10 , 1);
-		if(samples == yy){
+		if(samples){
             pos = NavInfo.position;
          
 

@@ -54,9 +54,8 @@ public class cavalier : MonoBehaviour
 
 	public virtual  void  Patroll ()
 	{
-		bool trigui = true;
 		if (!(crosseffect)) {
-			if (movagent.isOnOffMeshLink == trigui) {
+			if (movagent.isOnOffMeshLink) {
 				((Animation)gameObject.GetComponent (typeof(Animation))).CrossFade ("jump_only");
 				((Animation)gameObject.GetComponent (typeof(Animation))).PlayQueued ("run");
  

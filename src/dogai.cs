@@ -43,13 +43,12 @@ public class DogAI : MonoBehaviour {
 	}
 
 	public virtual void Update () {
-		var fltrue = true;
         // indamage is never cleared, so Update stops chasing after the first bite.
         if (!indamage && !isdead)
 		{
 			movagent.SetDestination(target.position);
 			Check();
-			if(iaminside==fltrue && indamage==false)
+			if(iaminside && indamage==false)
 				StartCoroutine(Damage());
 		}
 	}

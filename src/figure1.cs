@@ -14,8 +14,7 @@ public class figure1 : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		bool flag = true;
-		if (onlyPlayer == flag)
+		if (onlyPlayer)
 		{
 			// Needs an object tagged Player. FindWithTag returns null otherwise, and reading
 			// transform then throws.

@@ -76,7 +76,6 @@ public class floristmanager : MonoBehaviour
 
 	public virtual void MoveTo(int d, float t, int noise)
 	{
-		bool i = true;
 		inmove = true;
 		// The next appearance is scheduled before placement, so a failed sample still moves the
 		// timer on.
@@ -86,7 +85,7 @@ public class floristmanager : MonoBehaviour
 		a += b;
 		NavMeshHit hit;
 		// Searches within 10 units on area mask 1. If no point is found, nothing spawns.
-		if (UnityEngine.NavMesh.SamplePosition(a, out hit, 10f, 1) == i)
+		if (UnityEngine.NavMesh.SamplePosition(a, out hit, 10f, 1))
 		{
 			a = hit.position;
 			a.y = Terrain.activeTerrain.SampleHeight(a);

@@ -71,10 +71,9 @@ public class flyinganimals : MonoBehaviour
 
 	public virtual void Start()
 	{
-		bool flag = true;
 		// Lifetime of 50 seconds, truncated to whole seconds.
 		timetodestroy = (int)(Time.time + 50f);
-		if (modehorror == flag)
+		if (modehorror)
 		{
 			Horror();
 		}
@@ -88,7 +87,6 @@ public class flyinganimals : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool flag = true;
 		// Pins y to the terrain height every frame, overriding the height the agent gives.
 		float num = Terrain.activeTerrain.SampleHeight(base.transform.position);
 		Vector3 position = base.transform.position;
@@ -97,14 +95,14 @@ public class flyinganimals : MonoBehaviour
 		base.transform.position = position;
 		if (!isdead)
 		{
-			if (cibleplayer == flag)
+			if (cibleplayer)
 			{
 				// While chasing, the destination is refreshed every frame.
 				ciblepos = target.position;
 			}
 			movagent.SetDestination(ciblepos);
 			// Reaching an off-mesh link makes it explode instead of crossing.
-			if (movagent.isOnOffMeshLink == flag)
+			if (movagent.isOnOffMeshLink)
 			{
 				Explose();
 			}
@@ -124,7 +122,7 @@ public class flyinganimals : MonoBehaviour
 				}
 				else
 				{
-					if (modehorror == flag)
+					if (modehorror)
 					{
 						cibleplayer = true;
 					}
@@ -186,7 +184,6 @@ public class flyinganimals : MonoBehaviour
 
 	public virtual void RandomMove()
 	{
-		bool t = true;
 		float value = UnityEngine.Random.value;
 		float a = value * 360f;
 		Vector3 result = default(Vector3);
@@ -199,10 +196,10 @@ public class flyinganimals : MonoBehaviour
 		NavMeshHit hit = default(NavMeshHit);
 		// Searches within 10 units on area mask 1. On failure, timetobreak is set to now so Update
 		// retries on the next frame.
-		if (UnityEngine.NavMesh.SamplePosition(result, out hit, 10f, 1) == t)
+		if (UnityEngine.NavMesh.SamplePosition(result, out hit, 10f, 1))
 		{
 			NavMeshPath navMeshPath = new NavMeshPath();
-			if (movagent.CalculatePath(hit.position, navMeshPath) == t)
+			if (movagent.CalculatePath(hit.position, navMeshPath))
 			{
 				movagent.SetPath(navMeshPath);
 				ciblepos = hit.position;

@@ -63,7 +63,6 @@ public class villager : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool flag = true;
 		UnityEngine.NavMeshPath navMeshPath;
 		// The villager is pinned to terrain height every frame, whatever the agent moves it to.
 		float y = Terrain.activeTerrain.SampleHeight(transform.position);
@@ -75,10 +74,10 @@ public class villager : MonoBehaviour
 		{
 			// The path is rebuilt only after Takepath raises the flag. If no path is found, the
 			// flag stays up and it retries every frame.
-			if (takepath == flag)
+			if (takepath)
 			{
 				navMeshPath = new UnityEngine.NavMeshPath();
-				if (movagent.CalculatePath((Vector3)UnityRuntimeServices.GetProperty(targetgoodpos, "goodposvecto"), navMeshPath) == flag)
+				if (movagent.CalculatePath((Vector3)UnityRuntimeServices.GetProperty(targetgoodpos, "goodposvecto"), navMeshPath))
 				{
 					movagent.SetPath(navMeshPath);
 					takepath = false;
@@ -90,7 +89,7 @@ public class villager : MonoBehaviour
 				Walking();
 				// Damage sets indamage before its first yield, so only one attack runs at a time
 				// while the player stays inside.
-				if (iaminside == flag)
+				if (iaminside)
 				{
 					StartCoroutine_Auto(Damage());
 				}
@@ -147,7 +146,6 @@ public class villager : MonoBehaviour
 
 	public virtual void Check()
 	{
-		bool flag = true;
 		// With no path the agent stops and idles. Resume restarts it once a path exists and no
 		// attack runs.
 		if (!(movagent.hasPath))
@@ -170,7 +168,7 @@ public class villager : MonoBehaviour
 		else
 		{
 			movagent.speed = runspeed;
-			if (onbrake == flag)
+			if (onbrake)
 			{
 				movagent.velocity = movagent.velocity * 0;
 				onbrake = false;

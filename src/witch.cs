@@ -64,7 +64,6 @@ public class witch: MonoBehaviour {
 	}
 
 	void Update(){
-		bool innavi = true;
 		//only y rotating
 		transform.eulerAngles = new Vector3(0,transform.eulerAngles.y,0);
 		
@@ -75,7 +74,7 @@ public class witch: MonoBehaviour {
 		position.y = currentheight;
 		transform.position = position;
 
-		if (lookto == innavi) {
+		if (lookto) {
 					
 					//If turn face - animated, by target
 					Vector3 direction = target.position - transform.position;
@@ -94,7 +93,7 @@ public class witch: MonoBehaviour {
 							NavMeshPath path = new NavMeshPath();
 						// The path is replaced only when CalculatePath succeeds. Otherwise the
 						// agent keeps its previous path.
-						if (movagent.CalculatePath((Vector3)UnityScript.Lang.UnityRuntimeServices.GetProperty(targetgoodpos, "goodposvecto"), path) == innavi)
+						if (movagent.CalculatePath((Vector3)UnityScript.Lang.UnityRuntimeServices.GetProperty(targetgoodpos, "goodposvecto"), path))
 								movagent.SetPath(path);
 				
 			}else{
@@ -117,7 +116,7 @@ public class witch: MonoBehaviour {
         float direction3 = Vector3.Dot(direction2, target.transform.forward);
         // If the 35-damage attack started this frame, indamage is already set and this check
         // fails.
-        if (isvisible == innavi && indamage == false && distance <= 5){
+        if (isvisible && indamage == false && distance <= 5){
 			//Only if visible
 			lookto = true;
 			//Attack animation 

@@ -106,7 +106,6 @@ public class witchlast : MonoBehaviour {
 	
 	
 	public void DogTo(int d, int noise){
-		bool innav = true;
 		// Integer Random.Range excludes the maximum, so distance is d - noise to d + noise - 1.
 		int distance = d + Random.Range(-noise,noise);
 		float angle = Random.value * 360;
@@ -123,7 +122,7 @@ public class witchlast : MonoBehaviour {
 			// Snaps to the navmesh within 20 units. If nothing is found, no dog is spawned.
 			bool nav = NavMesh.SamplePosition(position, out hit, 20, 1);
 
-		if (nav == innav)
+		if (nav)
 		{
 			// Height is sampled again so the dog stands on the terrain rather than on the navmesh
 			// surface.
@@ -163,8 +162,7 @@ public class witchlast : MonoBehaviour {
 	
 	
 	public IEnumerator BeforeShoot(){
-		bool cankill = true;
-		if (iskillable == cankill){
+		if (iskillable){
 		//Brake parent-child relations to independent object
 		 transform.parent = null;
 		//Turn dolls
@@ -183,8 +181,7 @@ public class witchlast : MonoBehaviour {
 	//Turn off animation
 	public IEnumerator ApplyDamage(){
 		//only if it is
-		bool cankill = true;
-		if (iskillable == cankill && dead == false){
+		if (iskillable && dead == false){
 			// Set before the yield so Update stops turning the body and repeated collisions do not
 			// restart this.
 			dead = true; //for kinematic func
@@ -214,9 +211,8 @@ public class witchlast : MonoBehaviour {
 	
 	//Bump and turn love
 	public void OnCollisionEnter(Collision collision){
-		bool can = true;
 		//tag
-		if (collision.transform.tag == "Player" && iskillable == can){
+		if (collision.transform.tag == "Player" && iskillable){
 			StartCoroutine(BeforeShoot());
 			// Both start in the same frame and BeforeShoot lowers timeScale first. ApplyDamage's 1
 			// s wait therefore takes about 0.33 + 0.8 / 0.3 ≈ 3 real seconds.
