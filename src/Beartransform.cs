@@ -44,7 +44,7 @@ public class Beartransform : MonoBehaviour
 		this.init = true;
 		Transform pref = (Transform)GameObject.Instantiate(effect1, effect1pos.position, Quaternion.LookRotation(this.target.position - effect1pos.position));
 		// The effect plays for 0.2 s before the bears are swapped.
-		yield return (object)new WaitForSeconds(0.2f);
+		yield return new WaitForSeconds(0.2f);
 		// Detached so it is not destroyed along with initialbear if it is parented under it.
 		this.finalbear.transform.parent = null;
 		GameObject.Destroy(this.initialbear);

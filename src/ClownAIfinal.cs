@@ -55,7 +55,7 @@ public class ClownAIfinal : MonoBehaviour
 	public void OnAnimatorMove()
 	{
 		// Animation root motion drives the agent: movement this frame divided by the frame time.
-		movagent.velocity = (Vector3)RuntimeServices.InvokeBinaryOperator("op_Division", (object)UnityRuntimeServices.GetProperty(this.animboss, "deltaPosition"), (object)Time.deltaTime);
+		movagent.velocity = (Vector3)RuntimeServices.InvokeBinaryOperator("op_Division", UnityRuntimeServices.GetProperty(this.animboss, "deltaPosition"), Time.deltaTime);
 		// Skips zero velocity, which has no look direction.
 		if (this.movagent.desiredVelocity != new Vector3(0, 0, 0))
 		{
@@ -73,7 +73,7 @@ public class ClownAIfinal : MonoBehaviour
 		// Knock-back of 300 along world (0, 1, -1).
 		rb.AddForce(new Vector3(0, 1, -1) * 300);
 		target.SendMessageUpwards("ApplyDamage", 25, SendMessageOptions.DontRequireReceiver);
-		yield return (object)new WaitForSeconds(2);
+		yield return new WaitForSeconds(2);
 		UnityRuntimeServices.Invoke(animboss, "SetBool", new object[]{"Attack", false}, typeof(MonoBehaviour));
 		this.indamage = false;
 	}

@@ -537,7 +537,7 @@ public partial class GMeshControl : MonoBehaviour
 			_xc = -1;
 			_yc = -1;
 		}
-		returnvector = new Vector2((float)_xc,(float)_yc);
+		returnvector = new Vector2(_xc,_yc);
 		return returnvector;
 	}
 	
@@ -625,47 +625,47 @@ public partial class GMeshControl : MonoBehaviour
 					if (_rivermap >= 256)
 					{
                         DrawRiver(uvindex + (Vector2)GetMapList("HexSidePoints")[8], uvindex + (Vector2)GetMapList("HexSidePoints")[12], 3, bottom_edge, rb_edge);
-                        _rivermap = (int)_rivermap - 256;
+                        _rivermap = _rivermap - 256;
 					}
 					if (_rivermap >= 128)
 					{
                         DrawRiver(uvindex + (Vector2)GetMapList("HexSidePoints")[4], uvindex + (Vector2)GetMapList("HexSidePoints")[8], 3, bottom_edge, rb_edge);
-                        _rivermap = (int)_rivermap - 128;
+                        _rivermap = _rivermap - 128;
 					}
 					if (_rivermap >= 64)
 					{
                         DrawRiver(uvindex + (Vector2)GetMapList("HexSidePoints")[0], uvindex + (Vector2)GetMapList("HexSidePoints")[4], 3, bottom_edge, rb_edge);
-                        _rivermap = (int)_rivermap - 64;
+                        _rivermap = _rivermap - 64;
 					}
 					if (_rivermap >= 32)
 					{
                         DrawRiver(uvindex + (Vector2)GetMapList("HexSidePoints")[8], uvindex + (Vector2)GetMapList("HexSidePoints")[12], 2, bottom_edge, rb_edge);
-                        _rivermap = (int)_rivermap - 32;
+                        _rivermap = _rivermap - 32;
 					}
 					if (_rivermap >= 16)
 					{
                         DrawRiver(uvindex + (Vector2)GetMapList("HexSidePoints")[4], uvindex + (Vector2)GetMapList("HexSidePoints")[8], 2, bottom_edge, rb_edge);
-                        _rivermap = (int)_rivermap - 16;
+                        _rivermap = _rivermap - 16;
 					}
 					if (_rivermap >= 8)
 					{
                         DrawRiver(uvindex + (Vector2)GetMapList("HexSidePoints")[0], uvindex + (Vector2)GetMapList("HexSidePoints")[4], 2, bottom_edge, rb_edge);
-                        _rivermap = (int)_rivermap - 8;
+                        _rivermap = _rivermap - 8;
 					}
 					if (_rivermap >= 4)
 					{
                         DrawRiver(uvindex + (Vector2)GetMapList("HexSidePoints")[8], uvindex + (Vector2)GetMapList("HexSidePoints")[12], 1, bottom_edge, rb_edge);
-                        _rivermap = (int)_rivermap - 4;
+                        _rivermap = _rivermap - 4;
 					}
 					if (_rivermap >= 2)
 					{
                         DrawRiver(uvindex + (Vector2)GetMapList("HexSidePoints")[4], uvindex + (Vector2)GetMapList("HexSidePoints")[8], 1, bottom_edge, rb_edge);
-                        _rivermap = (int)_rivermap - 2;
+                        _rivermap = _rivermap - 2;
 					}
 					if (_rivermap >= 1)
 					{
                         DrawRiver(uvindex + (Vector2)GetMapList("HexSidePoints")[0], uvindex + (Vector2)GetMapList("HexSidePoints")[4], 1, bottom_edge, rb_edge);
-                        _rivermap = (int)_rivermap - 1;
+                        _rivermap = _rivermap - 1;
 					}
 				}
 			}
@@ -700,32 +700,32 @@ public partial class GMeshControl : MonoBehaviour
 					if (_roadmap >= 32)
 					{
                         DrawRiver(uvindex, uvindex + (Vector2)GetMapList("HexSidePoints")[22], 0, bottom_edge, rb_edge);
-                        _roadmap = (int)_roadmap - 32;
+                        _roadmap = _roadmap - 32;
 					}
 					if (_roadmap >= 16)
 					{
                         DrawRiver(uvindex, uvindex + (Vector2)GetMapList("HexSidePoints")[18], 0, bottom_edge, rb_edge);
-                        _roadmap = (int)_roadmap - 16;
+                        _roadmap = _roadmap - 16;
 					}
 					if (_roadmap >= 8)
 					{
                         DrawRiver(uvindex, uvindex + (Vector2)GetMapList("HexSidePoints")[14], 0, bottom_edge, rb_edge);
-                        _roadmap = (int)_roadmap - 8;
+                        _roadmap = _roadmap - 8;
 					}
 					if (_roadmap >= 4)
 					{
                         DrawRiver(uvindex, uvindex + (Vector2)GetMapList("HexSidePoints")[10], 0, bottom_edge, rb_edge);
-                        _roadmap = (int)_roadmap - 4;
+                        _roadmap = _roadmap - 4;
 					}
 					if (_roadmap >= 2)
 					{
                         DrawRiver(uvindex, uvindex + (Vector2)GetMapList("HexSidePoints")[6], 0, bottom_edge, rb_edge);
-                        _roadmap = (int)_roadmap - 2;
+                        _roadmap = _roadmap - 2;
 					}
 					if (_roadmap >= 1)
 					{
                         DrawRiver(uvindex, uvindex + (Vector2)GetMapList("HexSidePoints")[2], 0, bottom_edge, rb_edge);
-                        _roadmap = (int)_roadmap - 1;
+                        _roadmap = _roadmap - 1;
 					}
 				}
 			}
@@ -913,8 +913,7 @@ public partial class GMeshControl : MonoBehaviour
 		if (!IsRightSide)
 		{
 			Vector3[] _normals = new Vector3[((Mesh)GetMapList("GraphicMeshes")[Sector]).vertices.Length];
-			Vector3[] _vertices = (Vector3[])
-				((Mesh)GetMapList("GraphicMeshes")[Sector]).vertices;
+			Vector3[] _vertices = ((Mesh)GetMapList("GraphicMeshes")[Sector]).vertices;
 			Array vertbln = new Array();
 			Array aVertices = new Array();
 			for (int i = 0; i < _vertices.Length; i++)
@@ -929,11 +928,11 @@ public partial class GMeshControl : MonoBehaviour
 				}
 			}
 			Vector3[] _vertices2 = new Vector3[((Mesh)GetMapList("GraphicMeshes")[Sector+1]).vertices.Length];
-			_vertices2 = (Vector3[])((Mesh)GetMapList("GraphicMeshes")[Sector+1]).vertices;
+			_vertices2 = ((Mesh)GetMapList("GraphicMeshes")[Sector+1]).vertices;
 			Array vertbln2 = new Array();
 			Array aVertices2 = new Array();
 			GMeshControl _mcref = (GMeshControl)((GameObject)GetMapList("GraphicMeshObjects")[Sector+1]).GetComponent("GMeshControl");
-			_vertices2 = (Vector3[])((Mesh)GetMapList("GraphicMeshes")[_mcref.Sector]).vertices;
+			_vertices2 = ((Mesh)GetMapList("GraphicMeshes")[_mcref.Sector]).vertices;
 			for (int i = 0; i < _vertices2.Length; i++)
 			{
 				if (_vertices2[i].x < (REdgeVert2.x+0.01f))
@@ -958,7 +957,7 @@ public partial class GMeshControl : MonoBehaviour
 						// Both meshes get the same y, picked at random between the two heights, so
 						// the seam closes without a step.
 						Vector3 avgvert = new Vector3(((Vector3)vertbln[i]).x,
-							(float)Random.Range(((Vector3)vertbln[i]).y,
+							Random.Range(((Vector3)vertbln[i]).y,
 							((Vector3)vertbln2[j]).y),((Vector3)vertbln[i]).z);
 						temparray.Add(avgvert);
 						avtemp.Add(aVertices[i]);
@@ -966,10 +965,8 @@ public partial class GMeshControl : MonoBehaviour
 					}
 				}
 			}
-			_normals = (Vector3[])((Mesh)
-				GetMapList("GraphicMeshes")[Sector]).normals;
-			Vector3[] _normals2 = (Vector3[])
-				((Mesh)GetMapList("GraphicMeshes")[Sector+1]).normals;
+			_normals = ((Mesh)GetMapList("GraphicMeshes")[Sector]).normals;
+			Vector3[] _normals2 = ((Mesh)GetMapList("GraphicMeshes")[Sector+1]).normals;
 			for (int i = 0; i < temparray.length; i++)
 			{
 				_vertices[(int)avtemp[i]] = (Vector3)temparray[i];
@@ -984,10 +981,10 @@ public partial class GMeshControl : MonoBehaviour
 			((Mesh)GetMapList("GraphicMeshes")[Sector]).vertices = _vertices;
 			((Mesh)GetMapList("GraphicMeshes")[Sector+1]).vertices = _vertices2;
 			
-			Vector3[] _normals3 = (Vector3[])_normals;
+			Vector3[] _normals3 = _normals;
 			((MeshFilter)((GameObject)GetMapList("GraphicMeshObjects")[Sector]).GetComponent(typeof(MeshFilter))).mesh.normals = _normals3;
 			
-			Vector3[] _normals4 = (Vector3[])_normals2;
+			Vector3[] _normals4 = _normals2;
 			((MeshFilter)((GameObject)GetMapList("GraphicMeshObjects")[Sector+1]).GetComponent(typeof(MeshFilter))).mesh.normals = _normals4;
 			IsStitching = false;
 		}
@@ -996,8 +993,7 @@ public partial class GMeshControl : MonoBehaviour
 			// The bottom seam is matched against Sector + SectorsX, which is the sector one row
 			// down in row-major order.
 			Vector3[] _normals = new Vector3[((Mesh)GetMapList("GraphicMeshes")[Sector]).vertices.Length];
-			Vector3[] _vertices = (Vector3[])
-				((Mesh)GetMapList("GraphicMeshes")[Sector]).vertices;
+			Vector3[] _vertices = ((Mesh)GetMapList("GraphicMeshes")[Sector]).vertices;
 			Array vertbln = new Array();
 			Array aVertices = new Array();
 			for (int i = 0; i < _vertices.Length; i++)
@@ -1011,11 +1007,11 @@ public partial class GMeshControl : MonoBehaviour
 				}
 			}
 			Vector3[] _vertices2 = new Vector3[((Mesh)GetMapList("GraphicMeshes")[Sector+SectorsX]).vertices.Length];
-			_vertices2 = (Vector3[])((Mesh)GetMapList("GraphicMeshes")[Sector+SectorsX]).vertices;
+			_vertices2 = ((Mesh)GetMapList("GraphicMeshes")[Sector+SectorsX]).vertices;
 			Array vertbln2 = new Array();
 			Array aVertices2 = new Array();
 			GMeshControl _mcref = (GMeshControl)((GameObject)GetMapList("GraphicMeshObjects")[Sector+SectorsX]).GetComponent("GMeshControl");
-			_vertices2 = (Vector3[])((Mesh)GetMapList("GraphicMeshes")[_mcref.Sector]).vertices;
+			_vertices2 = ((Mesh)GetMapList("GraphicMeshes")[_mcref.Sector]).vertices;
 			for (int i = 0; i < _vertices2.Length; i++)
 			{
 				if (_vertices2[i].z > (BEdgeVert.z-0.01f))
@@ -1035,7 +1031,7 @@ public partial class GMeshControl : MonoBehaviour
 						((Vector3)vertbln[i]).z==((Vector3)vertbln2[j]).z)
 					{
 						Vector3 avgvert = new Vector3(((Vector3)vertbln[i]).x,
-							(float)Random.Range(((Vector3)vertbln[i]).y,
+							Random.Range(((Vector3)vertbln[i]).y,
 							((Vector3)vertbln2[j]).y),((Vector3)vertbln[i]).z);
 						temparray.Add(avgvert);
 						avtemp.Add(aVertices[i]);
@@ -1043,10 +1039,8 @@ public partial class GMeshControl : MonoBehaviour
 					}
 				}
 			}
-			_normals = (Vector3[])((Mesh)
-				GetMapList("GraphicMeshes")[Sector]).normals;
-			Vector3[] _normals2 = (Vector3[])
-				((Mesh)GetMapList("GraphicMeshes")[Sector+SectorsX]).normals;
+			_normals = ((Mesh)GetMapList("GraphicMeshes")[Sector]).normals;
+			Vector3[] _normals2 = ((Mesh)GetMapList("GraphicMeshes")[Sector+SectorsX]).normals;
 			for (int i = 0; i < temparray.length; i++)
 			{
 				_vertices[(int)avtemp[i]] = (Vector3)temparray[i];
@@ -1059,10 +1053,10 @@ public partial class GMeshControl : MonoBehaviour
 			((Mesh)GetMapList("GraphicMeshes")[Sector]).vertices = _vertices;
 			((Mesh)GetMapList("GraphicMeshes")[Sector+SectorsX]).vertices = _vertices2;
 			
-			Vector3[] _normals3 = (Vector3[])_normals;
+			Vector3[] _normals3 = _normals;
 			((MeshFilter)((GameObject)GetMapList("GraphicMeshObjects")[Sector]).GetComponent(typeof(MeshFilter))).mesh.normals = _normals3;
 			
-			Vector3[] _normals4 = (Vector3[])_normals2;
+			Vector3[] _normals4 = _normals2;
 			((MeshFilter)((GameObject)GetMapList("GraphicMeshObjects")[Sector+SectorsX]).GetComponent(typeof(MeshFilter))).mesh.normals = _normals4;
 		}									
 	}

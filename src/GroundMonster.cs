@@ -51,7 +51,7 @@ public class GroundMonster : MonoBehaviour
 		target.GetComponent<FPSRigidBodyWalker>().runSpeed = target.GetComponent<FPSRigidBodyWalker>().runSpeed * 0;
 		target.GetComponent<FPSRigidBodyWalker>().walkSpeed = target.GetComponent<FPSRigidBodyWalker>().walkSpeed * 0;
 		target.GetComponent<FPSRigidBodyWalker>().speed = target.GetComponent<FPSRigidBodyWalker>().speed * 0;
-		pref = (Transform)Instantiate(prefabeffects[burst],pos, Quaternion.identity);
+		pref = Instantiate(prefabeffects[burst],pos, Quaternion.identity);
 		// Missing receivers are ignored.
 		target.SendMessageUpwards("ApplyDamage", 5,SendMessageOptions.DontRequireReceiver);
 		

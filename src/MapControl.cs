@@ -90,7 +90,7 @@ public class MapControl : MonoBehaviour
 		}
 		for (int s = 0; s < sectors; s++)
 		{
-			GMeshControl sector = (GMeshControl)((GameObject)Instantiate(SectorPrefab)).GetComponent(typeof(GMeshControl));
+			GMeshControl sector = (GMeshControl)Instantiate(SectorPrefab).GetComponent(typeof(GMeshControl));
 			sector.Sector = s;
 			sector.TempTypeArray = new Array(HexTypes);
 			sector.Textures = new Texture2D(TextureWidth,TextureHeight);

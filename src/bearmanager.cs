@@ -73,7 +73,7 @@ public class bearmanager : MonoBehaviour {
 			{
 			newPos = nmHit.position;
 			newPos.y = Terrain.activeTerrain.SampleHeight (newPos);// profondeur 
-			pref = (Transform)Instantiate(prefabbear,newPos, Quaternion.LookRotation(target.position - newPos));
+			pref = Instantiate(prefabbear,newPos, Quaternion.LookRotation(target.position - newPos));
 			pref.transform.parent = transform;
 			Debug.Log ("il y a un OURSSSSSS");
 			// Each spawned bear is destroyed after t seconds, 45 from Approch, unless it removes

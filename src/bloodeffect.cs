@@ -19,7 +19,7 @@ public class bloodeffect : MonoBehaviour {
 		int index = UnityEngine.Random.Range(0, prefabeffects.Length);
 		Vector3 temppos = transform.position;
 		Quaternion temprot = transform.rotation;
-		Transform tinstance = (Transform)Instantiate(prefabeffects[index],temppos,temprot);
+		Transform tinstance = Instantiate(prefabeffects[index],temppos,temprot);
 		tinstance.transform.parent = transform.parent;
 		}
 	

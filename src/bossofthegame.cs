@@ -88,8 +88,8 @@ public class bossofthegame : MonoBehaviour
 	/// </summary>
 	public virtual  IEnumerator  Littlemess (string txt)
 	{
-		if (((Message)  as  UnityEngine.Object)) {
-			Destroy (((Message) as Component).gameObject);
+		if (Message) {
+			Destroy (Message.gameObject);
 		}
 		Transform mess = Message = Instantiate (preflittlemessage);
 		// The new instance is on screen for one second before its text is filled in.
@@ -98,8 +98,8 @@ public class bossofthegame : MonoBehaviour
 		yield return new  WaitForSeconds (5);
 		// The object may already be gone after the five-second wait, so it is checked again before
 		// destroying.
-		if (((mess)  as  UnityEngine.Object)) {
-			Destroy (((mess) as Component).gameObject);
+		if (mess) {
+			Destroy (mess.gameObject);
 			Debug.LogError ("DESTROY MESSAGE");
 		}
 	}

@@ -28,7 +28,7 @@ public class cavalier : MonoBehaviour
 	public virtual  void  Start ()
 	{
 		target = GameObject.FindWithTag("Player").transform;
-		movagent = ((Component)  this).GetComponent<NavMeshAgent> ();
+		movagent = GetComponent<NavMeshAgent> ();
 
 		Constructway ();
 
@@ -72,7 +72,7 @@ public class cavalier : MonoBehaviour
 		// Sorting by name fixes the patrol order, since the tag search returns objects in no set
 		// order.
 		System.Array.Sort (patrolWayPoints, delegate(GameObject g1, GameObject g2) {
-			return String.Compare (((UnityEngine.Object)  g1).name, ((UnityEngine.Object)  g2).name);
+			return String.Compare (g1.name, g2.name);
 		});	
 		// At least one tagged waypoint must exist, or the index [0] in Searchpoint throws.
 		WPindexPointer = Searchpoint ();
@@ -88,7 +88,7 @@ public class cavalier : MonoBehaviour
 	
 		// After the last waypoint the patrol wraps back to 0 and loops.
 		WPindexPointer = (WPindexPointer + 1);
-		if (WPindexPointer >= ((Array)  patrolWayPoints).Length) {
+		if (WPindexPointer >= patrolWayPoints.Length) {
 			WPindexPointer = 0;
 		}
 		waypoint = patrolWayPoints [WPindexPointer].transform;
@@ -137,7 +137,7 @@ public class cavalier : MonoBehaviour
 	{
 		// Arrival is detected by name, so waypoint names must be unique. With attackplayer set,
 		// the rider stays at its current waypoint.
-		if (((UnityEngine.Object)  other.transform).name == ((UnityEngine.Object)  waypoint).name) {
+		if (other.transform.name == waypoint.name) {
 			if (!attackplayer) {
 				Nextpoint ();
 			}

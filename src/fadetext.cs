@@ -39,14 +39,14 @@ public class fadetext : MonoBehaviour
 		nexttimebreakmusic = UnityEngine.Random.Range(3, 20);
 		UnityEngine.Debug.Log(nexttimebreakmusic);
 		// Truncated to whole seconds, e.g. Time.time 2.7 plus a delay of 12 gives 14.
-		timetobreakmusic = (int)(UnityEngine.Time.time + (float)nexttimebreakmusic);
+		timetobreakmusic = (int)(UnityEngine.Time.time + nexttimebreakmusic);
 	}
 
 	public virtual void Update()
 	{
 		// Fires once Time.time passes timetobreakmusic. insound stops a second start while a clip
 		// is being chosen.
-		if (!(UnityEngine.Time.time <= (float)timetobreakmusic) && !insound)
+		if (!(UnityEngine.Time.time <= timetobreakmusic) && !insound)
 		{
 			UnityEngine.Debug.Log("musiv");
 			insound = true;
@@ -62,7 +62,7 @@ public class fadetext : MonoBehaviour
 	public virtual void RestartDelay()
 	{
 		int min = UnityEngine.Random.Range(minap, maxap);
-		float num = UnityEngine.Time.time + (float)min;
+		float num = UnityEngine.Time.time + min;
 	}
 
 	public virtual void LevelUp()
@@ -80,7 +80,7 @@ public class fadetext : MonoBehaviour
 		((AudioSource)audioplayer.gameObject.GetComponent(typeof(AudioSource))).PlayOneShot(Sounds[num], volume);
 		// The next clip is scheduled 10 to 19 seconds later.
 		nexttimebreakmusic = UnityEngine.Random.Range(10, 20);
-		timetobreakmusic = (int)(UnityEngine.Time.time + (float)nexttimebreakmusic);
+		timetobreakmusic = (int)(UnityEngine.Time.time + nexttimebreakmusic);
 		insound = false;
 	}
 

@@ -30,7 +30,7 @@ public class figure1 : MonoBehaviour
 	{
 		if (GameObject.FindGameObjectsWithTag(targettag).Length > 0 && !onlyPlayer)
 		{
-			UnityScript.Lang.Array array = (UnityScript.Lang.Array)(System.Array)GameObject.FindGameObjectsWithTag(targettag);
+			UnityScript.Lang.Array array = GameObject.FindGameObjectsWithTag(targettag);
 			// Starts at int.MaxValue so the first live object always wins.
 			float num = 2147483647;
 			int i = 0;

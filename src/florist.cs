@@ -64,7 +64,7 @@ public class florist : MonoBehaviour
 			// While moving, the effect goes d units ahead, jittered by up to ±noise on x and z, so
 			// it lands in the player's path.
 			pos = target.position + target.forward * d;
-			Vector3 vector = new Vector3(UnityEngine.Random.Range(0f - noise, noise), 0f, UnityEngine.Random.Range(0f - noise, noise));
+			Vector3 vector = new Vector3(UnityEngine.Random.Range(-noise, noise), 0f, UnityEngine.Random.Range(-noise, noise));
 			pos += vector;
 		}
 		else
@@ -75,7 +75,7 @@ public class florist : MonoBehaviour
 		}
 		// Height comes from the active terrain, so the effect sits on the ground.
 		pos.y = Terrain.activeTerrain.SampleHeight(pos);
-		pref = (Transform)UnityEngine.Object.Instantiate(prefabeffects[num], pos, Quaternion.LookRotation(target.position - pos));
+		pref = UnityEngine.Object.Instantiate(prefabeffects[num], pos, Quaternion.LookRotation(target.position - pos));
 		// Casts down from the spawned effect to find the ground normal. toRotation turns the
 		// effect's up onto that normal.
 		if (Physics.Raycast(pref.position, -Vector3.up, out hit))
@@ -86,7 +86,7 @@ public class florist : MonoBehaviour
 			int i = 0;
 			if (i <= 1)
 			{
-				i = (int)((float)i + Time.deltaTime * 500f);
+				i = (int)(i + Time.deltaTime * 500f);
 				pref.transform.rotation = Quaternion.Slerp(fromRotation, toRotation, i);
 			}
 		}

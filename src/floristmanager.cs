@@ -89,7 +89,7 @@ public class floristmanager : MonoBehaviour
 		{
 			a = hit.position;
 			a.y = Terrain.activeTerrain.SampleHeight(a);
-			pref = (Transform)UnityEngine.Object.Instantiate(prefabwitch, a, Quaternion.LookRotation(target.position - a));
+			pref = UnityEngine.Object.Instantiate(prefabwitch, a, Quaternion.LookRotation(target.position - a));
 			// LookRotation points +z at the player. The extra 180° about y points -z at it
 			// instead.
 			pref.rotation = pref.rotation * Quaternion.Euler(0f, 180f, 0f);
@@ -108,7 +108,7 @@ public class floristmanager : MonoBehaviour
 	public virtual void RestartDelay()
 	{
 		nexttimebreak = UnityEngine.Random.Range(minap, maxap);
-		timetobreak = (int)(Time.time + (float)nexttimebreak);
+		timetobreak = (int)(Time.time + nexttimebreak);
 	}
 
 	public virtual void LevelUp()

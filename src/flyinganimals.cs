@@ -112,7 +112,7 @@ public class flyinganimals : MonoBehaviour
 			}
 			// A new leg starts when the timer runs out, or, when not chasing, once within lowdist
 			// of the destination.
-			if (!isdead && (Time.time > (float)timetobreak || !(movagent.remainingDistance > lowdist) && !cibleplayer))
+			if (!isdead && (Time.time > timetobreak || !(movagent.remainingDistance > lowdist) && !cibleplayer))
 			{
 				// compteur counts successful legs. After cicletoreturnplayer legs, only horror
 				// mode switches to chasing. Otherwise the count just resets.
@@ -131,7 +131,7 @@ public class flyinganimals : MonoBehaviour
 				}
 			}
 		}
-		if (!(Time.time <= (float)timetodestroy) && !isdead)
+		if (!(Time.time <= timetodestroy) && !isdead)
 		{
 			Explose();
 		}
@@ -230,7 +230,7 @@ public class flyinganimals : MonoBehaviour
 	{
 		// A leg lasts 10 to 59 seconds.
 		nexttimebreak = UnityEngine.Random.Range(10, 60);
-		timetobreak = (int)(Time.time + (float)nexttimebreak);
+		timetobreak = (int)(Time.time + nexttimebreak);
 	}
 
 	public virtual IEnumerator Attack()
@@ -289,7 +289,7 @@ public class flyinganimals : MonoBehaviour
 	public virtual void OnTriggerEnter(Collider c)
 	{
 		// Outside horror mode it flees on a new running leg. In horror mode it attacks.
-		if (((Component)c).CompareTag("Player") && !isdead)
+		if (c.CompareTag("Player") && !isdead)
 		{
 			if (!modehorror)
 			{
@@ -305,7 +305,7 @@ public class flyinganimals : MonoBehaviour
 
 	public virtual void OnTriggerExit(Collider c)
 	{
-		if (((Component)c).CompareTag("Player"))
+		if (c.CompareTag("Player"))
 		{
 		}
 	}

@@ -23,7 +23,7 @@ public virtual void Update () {
 	
 	if (timeCounter > trigger && effectCounter < thisManyTimes){
 		rndNr = Mathf.Floor(Random.value*createThis.Length);
-		GameObject go = (GameObject)Instantiate(createThis[(int)rndNr], transform.position, transform.rotation);
+		GameObject go = Instantiate(createThis[(int)rndNr], transform.position, transform.rotation);
 		go.GetComponent<Rigidbody>().AddForce(go.transform.forward * this.forceforward);
 		timeCounter -= trigger;
 		effectCounter++;

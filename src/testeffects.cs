@@ -58,7 +58,7 @@ public class testeffects : MonoBehaviour
 		position += vector;
 		int index = UnityEngine.Random.Range(0, prefabeffects.Length);
 		position.y = Terrain.activeTerrain.SampleHeight(position);
-		pref = (Transform)UnityEngine.Object.Instantiate(prefabeffects[index], position, Quaternion.LookRotation(target.position - position));
+		pref = UnityEngine.Object.Instantiate(prefabeffects[index], position, Quaternion.LookRotation(target.position - position));
 		thundmanager.SendMessageUpwards("Thunder", 10, SendMessageOptions.DontRequireReceiver);
 		if (Physics.Raycast(pref.position, -Vector3.up, out hit))
 		{

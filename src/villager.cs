@@ -57,8 +57,8 @@ public class villager : MonoBehaviour
 		// Speed is rerolled every 8 to 14 seconds and the path is refreshed every 3 seconds, both
 		// starting one second in. Until then runspeed is 0.
 		int num = UnityEngine.Random.Range(8, 15);
-		InvokeRepeating("Randomspeed", (float)1, (float)num);
-		InvokeRepeating("Takepath", (float)1, (float)3);
+		InvokeRepeating("Randomspeed", 1, num);
+		InvokeRepeating("Takepath", 1, 3);
 	}
 
 	public virtual void Update()
@@ -123,11 +123,11 @@ public class villager : MonoBehaviour
 		movagent.velocity = movagent.velocity * 0;
 		((UnityEngine.Animation)GetComponent(typeof(UnityEngine.Animation))).CrossFade(animattack);
 		indamage = true;
-		prefgore = (Transform)UnityEngine.Object.Instantiate(goreeffect, gorepos.position, gorepos.rotation);
+		prefgore = UnityEngine.Object.Instantiate(goreeffect, gorepos.position, gorepos.rotation);
 		// Parenting makes the gore follow its anchor as the villager moves.
 		prefgore.transform.parent = gorepos.transform;
 		yield return new WaitForSeconds(0.2f);
-		prefgore2 = (Transform)UnityEngine.Object.Instantiate(goreeffect2, gorepos2.position, gorepos2.rotation);
+		prefgore2 = UnityEngine.Object.Instantiate(goreeffect2, gorepos2.position, gorepos2.rotation);
 		prefgore2.transform.parent = gorepos2.transform;
 		yield return new WaitForSeconds(((UnityEngine.Animation)gameObject.GetComponent(typeof(UnityEngine.Animation)))[animattack].length / 2);
 		target.SendMessageUpwards("ApplyDamage", 15, SendMessageOptions.DontRequireReceiver);

@@ -130,7 +130,7 @@ public class witchlast : MonoBehaviour {
 			//еще раз зажать по ландшафта от дома
 			position.y = Terrain.activeTerrain.SampleHeight(position);
 			//on terrain
-			var goodpos = (Transform)Instantiate (prefabdog, position, Quaternion.LookRotation(target.position - position));
+			var goodpos = Instantiate (prefabdog, position, Quaternion.LookRotation(target.position - position));
 			//in folder
 			goodpos.transform.parent = transform.parent;
 			}
