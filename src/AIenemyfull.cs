@@ -138,9 +138,6 @@ if (borned ==true){
 movagent.Stop();
 movagent.velocity = movagent.velocity *0;
 
- Vector3 relativePosb = target.position - transform.position;
- Quaternion rotationb = Quaternion.LookRotation(relativePosb) ;
- Quaternion rotation = Quaternion.Slerp(transform.rotation, rotationb, 100 );
  
 ((Animator)animboss).SetBool("Attack" , true);
 StartCoroutine (Damage ());
@@ -313,8 +310,6 @@ movagent.enabled=false;
 yield return new WaitForSeconds (0.8f);
 
 
-    Vector3 relativePos = target.position - transform.position;
-    Quaternion rotation = Quaternion.LookRotation(relativePos);
 Instantiate(explodeeffect,explodpos.position,Quaternion.identity);
 yield return new WaitForSeconds (0.1f);
 GetComponent<AudioSource>().enabled=false;

@@ -36,7 +36,6 @@ Makepath();
 
 
  public void Update () {
-float maxvelocity = movagent.desiredVelocity.magnitude/3.2f+1;
 // The attack clip is replayed every frame while the player is inside the trigger.
 if (iaminside==true){
 (mrend.GetComponent<Animation>()).Play("attack");

@@ -14,7 +14,6 @@ public class AlignTerrain : MonoBehaviour
 
 	public void Update()
 	{
-		float magnitude = this.movagent.desiredVelocity.magnitude;
 		Vector3 vector = Quaternion.Inverse(transform.rotation) * this.movagent.desiredVelocity;
 		// Heading of the desired velocity relative to facing, in degrees; 0 when moving straight
 		// ahead.
@@ -22,13 +21,11 @@ public class AlignTerrain : MonoBehaviour
 		float num2 = Terrain.activeTerrain.SampleHeight(transform.position);
 		float num3 = Terrain.activeTerrain.SampleHeight(transform.position + transform.forward);
 		float num4 = num3 - num2;
-		Quaternion quaternion = default(Quaternion);
 		float num5 = num / 40 * -1;
 		// A rise of 0.1 over one unit ahead gives -5 degrees of pitch; a 40-degree turn gives -1
 		// degree of roll.
 		float num6 = num4 * 50 * -1;
-		quaternion = transform.rotation * Quaternion.Euler(num6, 0, num5);
-		transform.rotation = quaternion;
+		transform.rotation = transform.rotation * Quaternion.Euler(num6, 0, num5);
 	}
 
 	public void Main()

@@ -32,9 +32,7 @@ public class Beartransform : MonoBehaviour
 
 	public void Update()
 	{
-		Vector3 vector = target.position - transform.position;
-		Quaternion quaternion = Quaternion.LookRotation(vector);
-		transform.rotation = quaternion;
+		transform.rotation = Quaternion.LookRotation(target.position - transform.position);
 		// The transform runs once, because init is set before the coroutine's first wait.
 		if (this.iaminside && !this.init) StartCoroutine(transformbear());
 	}
@@ -42,7 +40,7 @@ public class Beartransform : MonoBehaviour
 	public IEnumerator transformbear()
 	{
 		this.init = true;
-		Transform pref = (Transform)GameObject.Instantiate(effect1, effect1pos.position, Quaternion.LookRotation(this.target.position - effect1pos.position));
+		GameObject.Instantiate(effect1, effect1pos.position, Quaternion.LookRotation(this.target.position - effect1pos.position));
 		// The effect plays for 0.2 s before the bears are swapped.
 		yield return new WaitForSeconds(0.2f);
 		// Detached so it is not destroyed along with initialbear if it is parented under it.

@@ -458,7 +458,6 @@ public partial class GMeshControl : MonoBehaviour
 	 */
 	public virtual Vector2 Neighbor(int x_coord,int y_coord,int direction)
 	{
-		Vector2 returnvector;
 		int _xc = 0;
 		int _yc = 0;
 		// Offset rows: odd rows sit half a hex to the right, so the diagonal neighbours shift by
@@ -537,8 +536,7 @@ public partial class GMeshControl : MonoBehaviour
 			_xc = -1;
 			_yc = -1;
 		}
-		returnvector = new Vector2(_xc,_yc);
-		return returnvector;
+		return new Vector2(_xc,_yc);
 	}
 	
 	public virtual void PopulateHexes()
@@ -552,7 +550,6 @@ public partial class GMeshControl : MonoBehaviour
 				int _index = TypeArray[adjacentx,adjacenty];
 				// Vertex index in the (XSize+1)-wide grid, so GVertices must be built first.
 				int index = x+y*(XSize+1);
-				_index = TypeArray[adjacentx,adjacenty];
 				// The first row and column are skipped. In inner sectors they overlap the previous
 				// sector, which places features there as its own last row or column.
 				if (y > TopHex && x > LeftHex)
@@ -573,10 +570,8 @@ public partial class GMeshControl : MonoBehaviour
 				int adjacentx = x+XOffset;
 				int adjacenty = y+YOffset;
 				int _index = TypeArray[adjacentx,adjacenty];
-                int _rivermap = (int)MapController.GetType().GetMethod("QueryRiver").Invoke(MapController, new object[] { adjacentx, adjacenty });
 				int index = x+y*(XSize+1);
 				Vector2 uvindex = (Vector2)UV[index];
-				_index = TypeArray[adjacentx,adjacenty];
 				// Negative terrain types get an edge mark on the minimap instead of a terrain
 				// icon.
 				if (_index >= 0)
@@ -610,11 +605,9 @@ public partial class GMeshControl : MonoBehaviour
 					rb_edge = true;
 				if (y == BottomHex && !IsBottomSide)
 					bottom_edge = true;
-				int _index = TypeArray[adjacentx,adjacenty];
                 int _rivermap = (int)MapController.GetType().GetMethod("QueryRiver").Invoke(MapController, new object[] { adjacentx, adjacenty });
 				int index = x+y*(XSize+1);
 				Vector2 uvindex = (Vector2)UV[index];
-				_index = TypeArray[adjacentx,adjacenty];
 				if (_rivermap != 0)
 				{
 					// The river value packs nine flags. Bits 0-2, 3-5 and 6-8 cover the same three
@@ -687,11 +680,9 @@ public partial class GMeshControl : MonoBehaviour
 					rb_edge = true;
 				if (y == BottomHex && !IsBottomSide)
 					bottom_edge = true;
-				int _index = TypeArray[adjacentx,adjacenty];
                 int _roadmap = (int)MapController.GetType().GetMethod("QueryRoad").Invoke(MapController, new object[] { adjacentx, adjacenty });
 				int index = x+y*(XSize+1);
 				Vector2 uvindex = (Vector2)UV[index];
-				_index = TypeArray[adjacentx,adjacenty];
 				if (_roadmap != 0)
 				{
 					// Six road flags, one per direction. Each draws from the hex centre out to
@@ -981,11 +972,9 @@ public partial class GMeshControl : MonoBehaviour
 			((Mesh)GetMapList("GraphicMeshes")[Sector]).vertices = _vertices;
 			((Mesh)GetMapList("GraphicMeshes")[Sector+1]).vertices = _vertices2;
 			
-			Vector3[] _normals3 = _normals;
-			((MeshFilter)((GameObject)GetMapList("GraphicMeshObjects")[Sector]).GetComponent(typeof(MeshFilter))).mesh.normals = _normals3;
+			((MeshFilter)((GameObject)GetMapList("GraphicMeshObjects")[Sector]).GetComponent(typeof(MeshFilter))).mesh.normals = _normals;
 			
-			Vector3[] _normals4 = _normals2;
-			((MeshFilter)((GameObject)GetMapList("GraphicMeshObjects")[Sector+1]).GetComponent(typeof(MeshFilter))).mesh.normals = _normals4;
+			((MeshFilter)((GameObject)GetMapList("GraphicMeshObjects")[Sector+1]).GetComponent(typeof(MeshFilter))).mesh.normals = _normals2;
 			IsStitching = false;
 		}
 		if (!IsBottomSide)
@@ -1053,11 +1042,9 @@ public partial class GMeshControl : MonoBehaviour
 			((Mesh)GetMapList("GraphicMeshes")[Sector]).vertices = _vertices;
 			((Mesh)GetMapList("GraphicMeshes")[Sector+SectorsX]).vertices = _vertices2;
 			
-			Vector3[] _normals3 = _normals;
-			((MeshFilter)((GameObject)GetMapList("GraphicMeshObjects")[Sector]).GetComponent(typeof(MeshFilter))).mesh.normals = _normals3;
+			((MeshFilter)((GameObject)GetMapList("GraphicMeshObjects")[Sector]).GetComponent(typeof(MeshFilter))).mesh.normals = _normals;
 			
-			Vector3[] _normals4 = _normals2;
-			((MeshFilter)((GameObject)GetMapList("GraphicMeshObjects")[Sector+SectorsX]).GetComponent(typeof(MeshFilter))).mesh.normals = _normals4;
+			((MeshFilter)((GameObject)GetMapList("GraphicMeshObjects")[Sector+SectorsX]).GetComponent(typeof(MeshFilter))).mesh.normals = _normals2;
 		}									
 	}
 

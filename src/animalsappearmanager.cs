@@ -83,7 +83,6 @@ public class animalsappearmanager : MonoBehaviour {
         {
 
             finallevel = true;
-            int count = 3;
             GameObject[] animals = null;
       
 

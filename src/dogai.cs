@@ -97,7 +97,7 @@ public class DogAI : MonoBehaviour {
             isdead = true;
     		Ragdollon();
             yield return new WaitForSeconds(2);
-            Transform pref = (Transform)Instantiate(explode, transform.position, Quaternion.LookRotation(target.position - transform.position));
+            Instantiate(explode, transform.position, Quaternion.LookRotation(target.position - transform.position));
             Destroy(gameObject);
         }
 	}

@@ -109,13 +109,12 @@ public class florist : MonoBehaviour
 
 	public virtual Vector3 RandomCircle(Vector3 center, float radius)
 	{
-		float value = UnityEngine.Random.value;
 		// Angle in degrees from 0 to 360, converted to radians. Sin goes on x and cos on z, so
 		// angle 0 points along +z.
-		float a = value * 360f;
+		float angle = UnityEngine.Random.value * 360f;
 		Vector3 result = default(Vector3);
-		result.x = center.x + radius * Mathf.Sin(a * ((float)Math.PI / 180f));
-		result.z = center.z + radius * Mathf.Cos(a * ((float)Math.PI / 180f));
+		result.x = center.x + radius * Mathf.Sin(angle * ((float)Math.PI / 180f));
+		result.z = center.z + radius * Mathf.Cos(angle * ((float)Math.PI / 180f));
 		result.y = center.y;
 		return result;
 	}

@@ -88,10 +88,9 @@ public class flyinganimals : MonoBehaviour
 	public virtual void Update()
 	{
 		// Pins y to the terrain height every frame, overriding the height the agent gives.
-		float num = Terrain.activeTerrain.SampleHeight(base.transform.position);
+		float height = Terrain.activeTerrain.SampleHeight(base.transform.position);
 		Vector3 position = base.transform.position;
-		float y;
-		position.y = (y = num);
+		position.y = height;
 		base.transform.position = position;
 		if (!isdead)
 		{
@@ -184,14 +183,12 @@ public class flyinganimals : MonoBehaviour
 
 	public virtual void RandomMove()
 	{
-		float value = UnityEngine.Random.value;
-		float a = value * 360f;
+		float angle = UnityEngine.Random.value * 360f;
 		Vector3 result = default(Vector3);
-		int moveradius = this.moveradius;
 		// Picks a point on a circle of moveradius around the current position. Angle 0 lies along
 		// +z.
-		result.x = transform.position.x + (float)moveradius * Mathf.Sin(a * ((float)Math.PI / 180f));
-		result.z = transform.position.z + (float)moveradius * Mathf.Cos(a * ((float)Math.PI / 180f));
+		result.x = transform.position.x + moveradius * Mathf.Sin(angle * ((float)Math.PI / 180f));
+		result.z = transform.position.z + moveradius * Mathf.Cos(angle * ((float)Math.PI / 180f));
 		result.y = Terrain.activeTerrain.SampleHeight(result);
 		NavMeshHit hit = default(NavMeshHit);
 		// Searches within 10 units on area mask 1. On failure, timetobreak is set to now so Update
@@ -259,7 +256,7 @@ public class flyinganimals : MonoBehaviour
 	{
 		// Set first so the lifetime check later in the same Update spawns no second explosion.
 		isdead = true;
-		Transform transform = (Transform)UnityEngine.Object.Instantiate(prefabexplo, base.transform.position, Quaternion.LookRotation(target.position - base.transform.position));
+		UnityEngine.Object.Instantiate(prefabexplo, base.transform.position, Quaternion.LookRotation(target.position - base.transform.position));
 		UnityEngine.Object.Destroy(gameObject);
 	}
 

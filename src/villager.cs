@@ -63,7 +63,6 @@ public class villager : MonoBehaviour
 
 	public virtual void Update()
 	{
-		UnityEngine.NavMeshPath navMeshPath;
 		// The villager is pinned to terrain height every frame, whatever the agent moves it to.
 		float y = Terrain.activeTerrain.SampleHeight(transform.position);
 		Vector3 vector = transform.position;
@@ -76,7 +75,7 @@ public class villager : MonoBehaviour
 			// flag stays up and it retries every frame.
 			if (takepath)
 			{
-				navMeshPath = new UnityEngine.NavMeshPath();
+				UnityEngine.NavMeshPath navMeshPath = new UnityEngine.NavMeshPath();
 				if (movagent.CalculatePath((Vector3)UnityRuntimeServices.GetProperty(targetgoodpos, "goodposvecto"), navMeshPath))
 				{
 					movagent.SetPath(navMeshPath);

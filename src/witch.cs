@@ -112,8 +112,6 @@ public class witch: MonoBehaviour {
 		}
                 
         float distance = Vector3.Distance(target.position, transform.position); 
-        Vector3 direction2 = (transform.position - target.transform.position).normalized; 
-        float direction3 = Vector3.Dot(direction2, target.transform.forward);
         // If the 35-damage attack started this frame, indamage is already set and this check
         // fails.
         if (isvisible && indamage == false && distance <= 5){

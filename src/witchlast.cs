@@ -141,10 +141,9 @@ public class witchlast : MonoBehaviour {
 	//Rigidbody объед массу и физику
 	public void Ragdollon(){
 		((AudioSource) gameObject.GetComponent(typeof(AudioSource))).PlayOneShot(damagesound,1);
-		Rigidbody bodypart = null;
 		    // GetComponentsInChildren includes this object's own Rigidbody, so the root is made
 		    // kinematic again after the loop.
-		    foreach(Rigidbody bodypart_loopVariable in GetComponentsInChildren(typeof(Rigidbody))){bodypart = bodypart_loopVariable;
+		    foreach(Rigidbody bodypart in GetComponentsInChildren(typeof(Rigidbody))){
 			((Rigidbody)bodypart.GetComponent(typeof(Rigidbody))).isKinematic = false;}
 		//except parent
 		((Rigidbody) GetComponent(typeof(Rigidbody))).isKinematic = true;
@@ -154,8 +153,7 @@ public class witchlast : MonoBehaviour {
 	
 	//opposit function
 	public void Ragdolloff(){
-		Rigidbody bodypart = null;
-		    foreach(Rigidbody bodypart_loopVariable in GetComponentsInChildren(typeof(Rigidbody))){bodypart = bodypart_loopVariable;
+		    foreach(Rigidbody bodypart in GetComponentsInChildren(typeof(Rigidbody))){
 			((Rigidbody)bodypart.GetComponent(typeof(Rigidbody))).isKinematic = true;}
 	}
 
@@ -200,7 +198,6 @@ public class witchlast : MonoBehaviour {
 	
 	//return level
 	public void Restorelevel(int level){
-		int lvl = level;
 	}
 	
 	//Can kill
