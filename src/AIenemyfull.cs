@@ -93,7 +93,7 @@ if (borned ==true){
 
 	// LookRotation of a zero vector gives no direction, so turning is skipped while the agent has
 	// no desired velocity.
-	if (movagent.desiredVelocity != new Vector3(0, 0, 0)) {
+	if (movagent.desiredVelocity != Vector3.zero) {
 		Quaternion rotation = Quaternion.LookRotation(movagent.desiredVelocity);
 		transform.rotation = Quaternion.RotateTowards(transform.rotation , rotation,  movagent.angularSpeed * Time.deltaTime);
 

@@ -57,7 +57,7 @@ public class ClownAIfinal : MonoBehaviour
 		// Animation root motion drives the agent: movement this frame divided by the frame time.
 		movagent.velocity = (Vector3)RuntimeServices.InvokeBinaryOperator("op_Division", UnityRuntimeServices.GetProperty(this.animboss, "deltaPosition"), Time.deltaTime);
 		// Skips zero velocity, which has no look direction.
-		if (this.movagent.desiredVelocity != new Vector3(0, 0, 0))
+		if (this.movagent.desiredVelocity != Vector3.zero)
 		{
 			Quaternion quaternion = Quaternion.LookRotation(this.movagent.desiredVelocity);
 			transform.rotation = Quaternion.RotateTowards(transform.rotation, quaternion, this.movagent.angularSpeed * Time.deltaTime);

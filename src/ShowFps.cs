@@ -28,7 +28,7 @@ public class ShowFps : MonoBehaviour
 				// HideAndDontSave keeps this object out of the hierarchy and scene saves, so
 				// OnDisable removes it by hand.
 				go.hideFlags = HideFlags.HideAndDontSave;
-				go.transform.position = new Vector3(0,0,0);
+				go.transform.position = Vector3.zero;
 				gui = go.GetComponent("GUIText") as GUIText;
 				gui.pixelOffset = new Vector2(5,55);
 			}

@@ -63,9 +63,9 @@ public class DogAI : MonoBehaviour {
 		// Zeroing first makes the mass-independent pushes give the same knockback every time; the
 		// second push is along world -z.
 		rb.velocity = rb.velocity*0;
-		rb.AddForce(new Vector3(0,1,0)*10,ForceMode.VelocityChange);
+		rb.AddForce(Vector3.up*10,ForceMode.VelocityChange);
 		yield return new WaitForSeconds(0.1f);
-		rb.AddForce(new Vector3(0,0,-1)*30,ForceMode.VelocityChange);
+		rb.AddForce(Vector3.back*30,ForceMode.VelocityChange);
 		yield return new WaitForSeconds(0.8f);
 		if (isdead==false)
 		{

@@ -32,7 +32,7 @@ public class figure1 : MonoBehaviour
 		{
 			UnityScript.Lang.Array array = GameObject.FindGameObjectsWithTag(targettag);
 			// Starts at int.MaxValue so the first live object always wins.
-			float num = 2147483647;
+			float num = int.MaxValue;
 			int i = 0;
 			while (i < array.length)
 			{

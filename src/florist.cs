@@ -113,8 +113,8 @@ public class florist : MonoBehaviour
 		// angle 0 points along +z.
 		float angle = UnityEngine.Random.value * 360f;
 		Vector3 result = default(Vector3);
-		result.x = center.x + radius * Mathf.Sin(angle * ((float)Math.PI / 180f));
-		result.z = center.z + radius * Mathf.Cos(angle * ((float)Math.PI / 180f));
+		result.x = center.x + radius * Mathf.Sin(angle * Mathf.Deg2Rad);
+		result.z = center.z + radius * Mathf.Cos(angle * Mathf.Deg2Rad);
 		result.y = center.y;
 		return result;
 	}

@@ -187,8 +187,8 @@ public class flyinganimals : MonoBehaviour
 		Vector3 result = default(Vector3);
 		// Picks a point on a circle of moveradius around the current position. Angle 0 lies along
 		// +z.
-		result.x = transform.position.x + moveradius * Mathf.Sin(angle * ((float)Math.PI / 180f));
-		result.z = transform.position.z + moveradius * Mathf.Cos(angle * ((float)Math.PI / 180f));
+		result.x = transform.position.x + moveradius * Mathf.Sin(angle * Mathf.Deg2Rad);
+		result.z = transform.position.z + moveradius * Mathf.Cos(angle * Mathf.Deg2Rad);
 		result.y = Terrain.activeTerrain.SampleHeight(result);
 		NavMeshHit hit = default(NavMeshHit);
 		// Searches within 10 units on area mask 1. On failure, timetobreak is set to now so Update
