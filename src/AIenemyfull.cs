@@ -103,14 +103,14 @@ if (borned ==true){
 
   public void Errer () {
       if (errance == false) {
-        // This is an angle in degrees. The point is 20 units away, so 90 degrees gives x+20, z+0.
-        float radius = Random.value * 360;
+        // The angle is in degrees. The point is 20 units away, so 90 degrees gives x+20, z+0.
+        float angle = Random.value * 360;
         Vector3 autre = new Vector3();
 						((Animator)animboss).SetBool("Chase" , false);
 
         int distance = 20;
-        autre.x = transform.position.x + distance * Mathf.Sin(radius * Mathf.Deg2Rad);
-        autre.z = transform.position.z + distance * Mathf.Cos(radius * Mathf.Deg2Rad);
+        autre.x = transform.position.x + distance * Mathf.Sin(angle * Mathf.Deg2Rad);
+        autre.z = transform.position.z + distance * Mathf.Cos(angle * Mathf.Deg2Rad);
 					autre.y = Terrain.activeTerrain.SampleHeight (autre);
        	
         NavMeshHit hit; 

@@ -60,15 +60,15 @@ if (iaminside==true){
 
   public void Errer () {
       if (errance == false) {
-        float radius = Random.value * 360;
+        float angle = Random.value * 360;
         // The wander point lies radiustoerr units away, 10 by default.
         int distance = radiustoerr;
 
         Vector3 autre = new Vector3();
 
 
-        autre.x = transform.position.x + distance * Mathf.Sin(radius * Mathf.Deg2Rad);
-        autre.z = transform.position.z + distance * Mathf.Cos(radius * Mathf.Deg2Rad);
+        autre.x = transform.position.x + distance * Mathf.Sin(angle * Mathf.Deg2Rad);
+        autre.z = transform.position.z + distance * Mathf.Cos(angle * Mathf.Deg2Rad);
 					autre.y = Terrain.activeTerrain.SampleHeight (autre);
         NavMeshHit hit; 
         bool findarea = NavMesh.SamplePosition (autre, out hit, 10, 1);

@@ -35,15 +35,15 @@ public class ClownAIfinal : MonoBehaviour
 		{
 			// Spawns once, near the point 50 units ahead of the player, within a 40-unit search
 			// radius; retried each frame until a NavMesh point is found.
-			Vector3 vector = target.position + target.forward * 50;
-			NavMeshHit navMeshHit = default(NavMeshHit);
-			if (NavMesh.SamplePosition(vector, out navMeshHit, 40, 1))
+			Vector3 spawnpos = target.position + target.forward * 50;
+			NavMeshHit hit;
+			if (NavMesh.SamplePosition(spawnpos, out hit, 40, 1))
 			{
 				this.first = true;
-				vector = navMeshHit.position;
+				spawnpos = hit.position;
 				// Snap to terrain height so it does not float or sink.
-				vector.y = Terrain.activeTerrain.SampleHeight(vector);
-				transform.position = vector;
+				spawnpos.y = Terrain.activeTerrain.SampleHeight(spawnpos);
+				transform.position = spawnpos;
 			}
 		}
 		this.movagent.SetDestination(target.position);
@@ -59,8 +59,8 @@ public class ClownAIfinal : MonoBehaviour
 		// Skips zero velocity, which has no look direction.
 		if (this.movagent.desiredVelocity != Vector3.zero)
 		{
-			Quaternion quaternion = Quaternion.LookRotation(this.movagent.desiredVelocity);
-			transform.rotation = Quaternion.RotateTowards(transform.rotation, quaternion, this.movagent.angularSpeed * Time.deltaTime);
+			Quaternion rotation = Quaternion.LookRotation(this.movagent.desiredVelocity);
+			transform.rotation = Quaternion.RotateTowards(transform.rotation, rotation, this.movagent.angularSpeed * Time.deltaTime);
 		}
 	}
 
@@ -92,9 +92,9 @@ public class ClownAIfinal : MonoBehaviour
 	{
 		if (!movagent.hasPath) movagent.Stop();
 		else movagent.Resume();
-		float num = Vector3.Distance(target.position, transform.position);
+		float distance = Vector3.Distance(target.position, transform.position);
 		// Rapproch stays true while farther than limit.
-		if (!(num <= this.limit)) UnityRuntimeServices.Invoke(animboss, "SetBool", new object[]{"Rapproch", true}, typeof(MonoBehaviour));
+		if (!(distance <= this.limit)) UnityRuntimeServices.Invoke(animboss, "SetBool", new object[]{"Rapproch", true}, typeof(MonoBehaviour));
 		else UnityRuntimeServices.Invoke(animboss, "SetBool", new object[]{"Rapproch", false}, typeof(MonoBehaviour));
 	}
 

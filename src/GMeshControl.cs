@@ -545,9 +545,9 @@ public partial class GMeshControl : MonoBehaviour
 		{
 			for (int x = LeftHex; x <= RightHex; x++)
 			{
-				int adjacentx = x+XOffset;
-				int adjacenty = y+YOffset;
-				int _index = TypeArray[adjacentx,adjacenty];
+				int mapx = x+XOffset;
+				int mapy = y+YOffset;
+				int hextype = TypeArray[mapx,mapy];
 				// Vertex index in the (XSize+1)-wide grid, so GVertices must be built first.
 				int index = x+y*(XSize+1);
 				// The first row and column are skipped. In inner sectors they overlap the previous
@@ -555,7 +555,7 @@ public partial class GMeshControl : MonoBehaviour
 				if (y > TopHex && x > LeftHex)
 				{
 					Vector3 chunkpos = (Vector3)GVertices[index];
-					DrawHexFeatures(adjacentx,adjacenty,chunkpos,_index);
+					DrawHexFeatures(mapx,mapy,chunkpos,hextype);
 				}
 			}
 		}
@@ -567,19 +567,19 @@ public partial class GMeshControl : MonoBehaviour
 		{
 			for (int x = LeftHex; x <= RightHex; x++)
 			{
-				int adjacentx = x+XOffset;
-				int adjacenty = y+YOffset;
-				int _index = TypeArray[adjacentx,adjacenty];
+				int mapx = x+XOffset;
+				int mapy = y+YOffset;
+				int hextype = TypeArray[mapx,mapy];
 				int index = x+y*(XSize+1);
 				Vector2 uvindex = (Vector2)UV[index];
 				// Negative terrain types get an edge mark on the minimap instead of a terrain
 				// icon.
-				if (_index >= 0)
-					DrawMiniMapIcon(uvindex,_index);
+				if (hextype >= 0)
+					DrawMiniMapIcon(uvindex,hextype);
 				else
 					DrawMiniMapEdge(uvindex);
-				DrawMapHexagon(uvindex,_index);
-				DrawMapHexExtras(uvindex,_index);
+				DrawMapHexagon(uvindex,hextype);
+				DrawMapHexExtras(uvindex,hextype);
 			}
 		}
 	}
@@ -595,8 +595,8 @@ public partial class GMeshControl : MonoBehaviour
 		{
 			for (int x = LeftHex; x <= RightHex; x++)
 			{
-				int adjacentx = x+XOffset;
-				int adjacenty = y+YOffset;
+				int mapx = x+XOffset;
+				int mapy = y+YOffset;
 				bool rb_edge = false;
 				bool bottom_edge = false;
 				// The last column or row of a sector that has a neighbour beyond it is the seam
@@ -605,7 +605,7 @@ public partial class GMeshControl : MonoBehaviour
 					rb_edge = true;
 				if (y == BottomHex && !IsBottomSide)
 					bottom_edge = true;
-                int _rivermap = (int)MapController.GetType().GetMethod("QueryRiver").Invoke(MapController, new object[] { adjacentx, adjacenty });
+                int _rivermap = (int)MapController.GetType().GetMethod("QueryRiver").Invoke(MapController, new object[] { mapx, mapy });
 				int index = x+y*(XSize+1);
 				Vector2 uvindex = (Vector2)UV[index];
 				if (_rivermap != 0)
@@ -672,15 +672,15 @@ public partial class GMeshControl : MonoBehaviour
 		{
 			for (int x = LeftHex; x <= RightHex; x++)
 			{
-				int adjacentx = x+XOffset;
-				int adjacenty = y+YOffset;
+				int mapx = x+XOffset;
+				int mapy = y+YOffset;
 				bool rb_edge = false;
 				bool bottom_edge = false;
 				if (x == RightHex && !IsRightSide)
 					rb_edge = true;
 				if (y == BottomHex && !IsBottomSide)
 					bottom_edge = true;
-                int _roadmap = (int)MapController.GetType().GetMethod("QueryRoad").Invoke(MapController, new object[] { adjacentx, adjacenty });
+                int _roadmap = (int)MapController.GetType().GetMethod("QueryRoad").Invoke(MapController, new object[] { mapx, mapy });
 				int index = x+y*(XSize+1);
 				Vector2 uvindex = (Vector2)UV[index];
 				if (_roadmap != 0)

@@ -15,12 +15,12 @@ public class UVScroller_water : MonoBehaviour
 	public void Update()
 	{
 		// With speed 0.1, at 10 s the main texture is offset by (0.5, 1).
-		float num = Time.time * this.scrollSpeed;
+		float offset = Time.time * this.scrollSpeed;
 		Material material = ((Renderer)GetComponent(typeof(Renderer))).material;
-		material.SetTextureOffset("_MainTex", new Vector2(num * 0.5f, num * 1));
-		material.SetTextureOffset("_HeightTex", new Vector2(num / 2, num));
+		material.SetTextureOffset("_MainTex", new Vector2(offset * 0.5f, offset * 1));
+		material.SetTextureOffset("_HeightTex", new Vector2(offset / 2, offset));
 		// Foam drifts sideways at half the main texture's rate.
-		material.SetTextureOffset("_FoamTex", new Vector2(num / 4, num * 1));
+		material.SetTextureOffset("_FoamTex", new Vector2(offset / 4, offset * 1));
 	}
 
 	public void Main()

@@ -39,10 +39,10 @@ public class ammomanager : MonoBehaviour {
 		Vector3 thetarget = target.position + target.forward * d;
 		Vector3 target2 = new Vector3(Random.Range(-noise,noise),0,Random.Range(-noise,noise));
 		thetarget = thetarget + target2 ;
-		var randsound  = Random.Range(0,prefabeffects.Length);
+		var index  = Random.Range(0,prefabeffects.Length);
 		// yypos lifts the pickup above the sampled terrain height.
 		thetarget.y = Terrain.activeTerrain.SampleHeight(thetarget)+yypos;
-		pref = Instantiate(prefabeffects[randsound], thetarget, Quaternion.LookRotation(target.position - thetarget));
+		pref = Instantiate(prefabeffects[index], thetarget, Quaternion.LookRotation(target.position - thetarget));
 	// Each pickup is destroyed after t seconds; pref keeps only the most recent one.
 	StartCoroutine(	DelayDestroy (pref.gameObject,t));
 	}

@@ -38,7 +38,7 @@ public class animalsappearmanager : MonoBehaviour {
 	
 	public void  Effects (float d, float noise,float t){
 		timetobreak= Time.time + nexttimebreak;
-		var randsound = UnityEngine.Random.Range(0,prefabeffects.Length);
+		var index = UnityEngine.Random.Range(0,prefabeffects.Length);
  
 		var Bearing = UnityEngine.Random.value * 360;
 
@@ -59,7 +59,7 @@ public class animalsappearmanager : MonoBehaviour {
             pos = NavInfo.position;
          
 
-            pref = Instantiate(prefabeffects[randsound], pos, Quaternion.LookRotation(target.position - pos));
+            pref = Instantiate(prefabeffects[index], pos, Quaternion.LookRotation(target.position - pos));
 	    	pref.transform.parent = transform;
 
             // Range(1, 10) gives 1 to 9, so level 0 sends Horror on 6 to 9, 4 of 9; from level 5

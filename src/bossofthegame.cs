@@ -218,9 +218,9 @@ public class bossofthegame : MonoBehaviour
 		ispressed = false;
 	}
 
-	public virtual  void  Soundso (int titi)
+	public virtual  void  Soundso (int index)
 	{
-		themix.SendMessage ("Soundgo", titi);
+		themix.SendMessage ("Soundgo", index);
 	}
 
 	public virtual  IEnumerator  Checklevel ()

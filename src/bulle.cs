@@ -40,9 +40,9 @@ public class bulle : MonoBehaviour
 
 	public virtual  void  Approch ()
 	{
-		Quaternion wantedRotationg = Quaternion.LookRotation (target.position - transform.position);
+		Quaternion wantedRotation = Quaternion.LookRotation (target.position - transform.position);
 		// The enemy faces the player first, so the forward force pushes it toward the player.
-		transform.rotation = wantedRotationg;
+		transform.rotation = wantedRotation;
 		((Rigidbody)gameObject.GetComponent (typeof(Rigidbody))).AddForce (transform.forward * 10000);
 	}
 	public virtual  IEnumerator  Desactdelay ()

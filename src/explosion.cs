@@ -12,9 +12,9 @@ public virtual void Start () {
 	Collider[] objects = Physics.OverlapSphere(explosionPoint,Radius);
 	if (Sounds.Length>0)
 		AudioSource.PlayClipAtPoint(Sounds[Random.Range(0,Sounds.Length)], transform.position);
-	foreach (Collider ua in objects) {
-		if (ua.GetComponent<Rigidbody>())
-			ua.GetComponent<Rigidbody>().AddExplosionForce(Force, explosionPoint, Radius, 3.0f);
+	foreach (Collider hit in objects) {
+		if (hit.GetComponent<Rigidbody>())
+			hit.GetComponent<Rigidbody>().AddExplosionForce(Force, explosionPoint, Radius, 3.0f);
 	}
 }
 

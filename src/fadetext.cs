@@ -62,7 +62,7 @@ public class fadetext : MonoBehaviour
 	public virtual void RestartDelay()
 	{
 		int min = UnityEngine.Random.Range(minap, maxap);
-		float num = UnityEngine.Time.time + min;
+		float nexttime = UnityEngine.Time.time + min;
 	}
 
 	public virtual void LevelUp()
@@ -72,12 +72,12 @@ public class fadetext : MonoBehaviour
 
 	public virtual void MakeEffectMusic()
 	{
-		// The int Range excludes its upper bound, so num runs from 0 to Sounds.Length - 1. An
+		// The int Range excludes its upper bound, so index runs from 0 to Sounds.Length - 1. An
 		// empty Sounds array fails here.
-		int num = UnityEngine.Random.Range(0, Sounds.Length);
+		int index = UnityEngine.Random.Range(0, Sounds.Length);
 		float volume = UnityEngine.Random.Range(5, 10);
 		volume = 1f;
-		((AudioSource)audioplayer.gameObject.GetComponent(typeof(AudioSource))).PlayOneShot(Sounds[num], volume);
+		((AudioSource)audioplayer.gameObject.GetComponent(typeof(AudioSource))).PlayOneShot(Sounds[index], volume);
 		// The next clip is scheduled 10 to 19 seconds later.
 		nexttimebreakmusic = UnityEngine.Random.Range(10, 20);
 		timetobreakmusic = (int)(UnityEngine.Time.time + nexttimebreakmusic);

@@ -32,16 +32,16 @@ public class figure1 : MonoBehaviour
 		{
 			UnityScript.Lang.Array array = GameObject.FindGameObjectsWithTag(targettag);
 			// Starts at int.MaxValue so the first live object always wins.
-			float num = int.MaxValue;
+			float nearest = int.MaxValue;
 			int i = 0;
 			while (i < array.length)
 			{
 				if (RuntimeServices.ToBool(array[i]))
 				{
-					float num2 = Vector3.Distance((Vector3)UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(array[i], "transform"), "position"), base.transform.position);
-					if (!(num <= num2))
+					float distance = Vector3.Distance((Vector3)UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(array[i], "transform"), "position"), base.transform.position);
+					if (!(nearest <= distance))
 					{
-						num = num2;
+						nearest = distance;
 						target = (Transform)RuntimeServices.Coerce(UnityRuntimeServices.GetProperty(array[i], "transform"), typeof(Transform));
 					}
 				}
@@ -52,10 +52,10 @@ public class figure1 : MonoBehaviour
 		{
 			// Aims one unit ahead of the target, along its forward.
 			Vector3 position = target.position + target.forward * 1f;
-			Quaternion b = Quaternion.LookRotation(position - base.transform.position);
+			Quaternion rotation = Quaternion.LookRotation(position - base.transform.position);
 			// Using deltaTime as the Slerp factor turns only part of the way each frame, so the
 			// object eases toward the target.
-			base.transform.rotation = Quaternion.Slerp(base.transform.rotation, b, Time.deltaTime);
+			base.transform.rotation = Quaternion.Slerp(base.transform.rotation, rotation, Time.deltaTime);
 		}
 	}
 

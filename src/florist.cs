@@ -56,7 +56,7 @@ public class florist : MonoBehaviour
 	{
 		nexttimebreak = timeto;
 		timetobreak = Time.time + nexttimebreak;
-		int num = UnityEngine.Random.Range(0, prefabeffects.Length);
+		int index = UnityEngine.Random.Range(0, prefabeffects.Length);
 		// The player counts as moving when its x or z velocity is beyond ±1. The player needs a
 		// Rigidbody.
 		if (((Rigidbody)target.gameObject.GetComponent(typeof(Rigidbody))).velocity.x < -1f || ((Rigidbody)target.gameObject.GetComponent(typeof(Rigidbody))).velocity.x > 1f || ((Rigidbody)target.gameObject.GetComponent(typeof(Rigidbody))).velocity.z < -1f || !(((Rigidbody)target.gameObject.GetComponent(typeof(Rigidbody))).velocity.z <= 1f))
@@ -64,8 +64,8 @@ public class florist : MonoBehaviour
 			// While moving, the effect goes d units ahead, jittered by up to ±noise on x and z, so
 			// it lands in the player's path.
 			pos = target.position + target.forward * d;
-			Vector3 vector = new Vector3(UnityEngine.Random.Range(-noise, noise), 0f, UnityEngine.Random.Range(-noise, noise));
-			pos += vector;
+			Vector3 randomnoise = new Vector3(UnityEngine.Random.Range(-noise, noise), 0f, UnityEngine.Random.Range(-noise, noise));
+			pos += randomnoise;
 		}
 		else
 		{
@@ -75,7 +75,7 @@ public class florist : MonoBehaviour
 		}
 		// Height comes from the active terrain, so the effect sits on the ground.
 		pos.y = Terrain.activeTerrain.SampleHeight(pos);
-		pref = UnityEngine.Object.Instantiate(prefabeffects[num], pos, Quaternion.LookRotation(target.position - pos));
+		pref = UnityEngine.Object.Instantiate(prefabeffects[index], pos, Quaternion.LookRotation(target.position - pos));
 		// Casts down from the spawned effect to find the ground normal. toRotation turns the
 		// effect's up onto that normal.
 		if (Physics.Raycast(pref.position, -Vector3.up, out hit))

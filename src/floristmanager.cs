@@ -80,16 +80,16 @@ public class floristmanager : MonoBehaviour
 		// The next appearance is scheduled before placement, so a failed sample still moves the
 		// timer on.
 		RestartDelay();
-		Vector3 a = target.position + target.forward * d;
-		Vector3 b = new Vector3(UnityEngine.Random.Range(-noise, noise), 0f, UnityEngine.Random.Range(-noise, noise));
-		a += b;
+		Vector3 newPos = target.position + target.forward * d;
+		Vector3 randomnoise = new Vector3(UnityEngine.Random.Range(-noise, noise), 0f, UnityEngine.Random.Range(-noise, noise));
+		newPos += randomnoise;
 		NavMeshHit hit;
 		// Searches within 10 units on area mask 1. If no point is found, nothing spawns.
-		if (UnityEngine.NavMesh.SamplePosition(a, out hit, 10f, 1))
+		if (UnityEngine.NavMesh.SamplePosition(newPos, out hit, 10f, 1))
 		{
-			a = hit.position;
-			a.y = Terrain.activeTerrain.SampleHeight(a);
-			pref = UnityEngine.Object.Instantiate(prefabwitch, a, Quaternion.LookRotation(target.position - a));
+			newPos = hit.position;
+			newPos.y = Terrain.activeTerrain.SampleHeight(newPos);
+			pref = UnityEngine.Object.Instantiate(prefabwitch, newPos, Quaternion.LookRotation(target.position - newPos));
 			// LookRotation points +z at the player. The extra 180° about y points -z at it
 			// instead.
 			pref.rotation = pref.rotation * Quaternion.Euler(0f, 180f, 0f);

@@ -158,8 +158,8 @@ public class flyinganimals : MonoBehaviour
 		// Clears the current velocity so the new speed starts from rest.
 		movagent.velocity *= 0f;
 		// Values 0, 1 or 2. Only 2 runs, so about one leg in three is a run.
-		int num = UnityEngine.Random.Range(0, 3);
-		if (num > 1)
+		int choice = UnityEngine.Random.Range(0, 3);
+		if (choice > 1)
 		{
 			Run();
 		}
@@ -190,7 +190,7 @@ public class flyinganimals : MonoBehaviour
 		result.x = transform.position.x + moveradius * Mathf.Sin(angle * Mathf.Deg2Rad);
 		result.z = transform.position.z + moveradius * Mathf.Cos(angle * Mathf.Deg2Rad);
 		result.y = Terrain.activeTerrain.SampleHeight(result);
-		NavMeshHit hit = default(NavMeshHit);
+		NavMeshHit hit;
 		// Searches within 10 units on area mask 1. On failure, timetobreak is set to now so Update
 		// retries on the next frame.
 		if (UnityEngine.NavMesh.SamplePosition(result, out hit, 10f, 1))

@@ -54,8 +54,8 @@ public class testeffects : MonoBehaviour
 		Vector3 position = target.position + target.forward * d;
 		// Example with d 10 and noise 1: the point lies 10 units ahead, shifted up to 1 unit on
 		// world x and z, then dropped onto the terrain.
-		Vector3 vector = new Vector3(UnityEngine.Random.Range(-noise, noise), 0, UnityEngine.Random.Range(-noise, noise));
-		position += vector;
+		Vector3 randomnoise = new Vector3(UnityEngine.Random.Range(-noise, noise), 0, UnityEngine.Random.Range(-noise, noise));
+		position += randomnoise;
 		int index = UnityEngine.Random.Range(0, prefabeffects.Length);
 		position.y = Terrain.activeTerrain.SampleHeight(position);
 		pref = UnityEngine.Object.Instantiate(prefabeffects[index], position, Quaternion.LookRotation(target.position - position));

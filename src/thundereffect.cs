@@ -14,7 +14,7 @@ public class thundereffect : MonoBehaviour
 	public AudioClip[] sounds;
 	public GameObject weapcam;
 	Camera camerafirst;
-	UnityEngine.Component effectcamblur;
+	UnityEngine.Component effectcamgray;
 	UnityEngine.Component effectcamshaft;
 	bool lightcompt;
 	bool alter;
@@ -31,7 +31,7 @@ public class thundereffect : MonoBehaviour
 		// so a missing component fails at runtime rather than at compile time.
 		skyp = GetComponent("Sky");
 		camerafirst = (Camera)weapcam.GetComponent(typeof(Camera));
-		effectcamblur = camerafirst.GetComponent("Grayscale");
+		effectcamgray = camerafirst.GetComponent("Grayscale");
 		effectcamshaft = camerafirst.GetComponent("SunShafts");
 		RuntimeServices.SetProperty(effectcamshaft, "enabled", false);
 		Debug.Log(effectcamshaft.transform.name);
@@ -55,13 +55,12 @@ public class thundereffect : MonoBehaviour
 	public virtual void NightMode()
 	{
 		isday = false;
-		float value = 3.8f;
-		object obj = UnityRuntimeServices.GetProperty(skyp, "Cycle");
-		RuntimeServices.SetProperty(obj, "TimeOfDay", value);
+		object cycle = UnityRuntimeServices.GetProperty(skyp, "Cycle");
+		RuntimeServices.SetProperty(cycle, "TimeOfDay", 3.8f);
 		UnityRuntimeServices.PropagateValueTypeChanges(
 			new UnityRuntimeServices.ValueTypeChange[]
 				{
-					new UnityRuntimeServices.MemberValueTypeChange(skyp, "Cycle", obj),
+					new UnityRuntimeServices.MemberValueTypeChange(skyp, "Cycle", cycle),
 				});
 		RenderSettings.ambientIntensity = 0.35f;
 	}
@@ -69,13 +68,12 @@ public class thundereffect : MonoBehaviour
 	public virtual void DayMode()
 	{
 		isday = true;
-		float value = 17.55f;
-		object obj = UnityRuntimeServices.GetProperty(skyp, "Cycle");
-		RuntimeServices.SetProperty(obj, "TimeOfDay", value);
+		object cycle = UnityRuntimeServices.GetProperty(skyp, "Cycle");
+		RuntimeServices.SetProperty(cycle, "TimeOfDay", 17.55f);
 		UnityRuntimeServices.PropagateValueTypeChanges(
 			new UnityRuntimeServices.ValueTypeChange[]
 				{
-					new UnityRuntimeServices.MemberValueTypeChange(skyp, "Cycle", obj),
+					new UnityRuntimeServices.MemberValueTypeChange(skyp, "Cycle", cycle),
 				});
 		RenderSettings.ambientIntensity = 0.35f;
 	}
@@ -118,22 +116,22 @@ public class thundereffect : MonoBehaviour
 			{
 				if (!alter)
 				{
-					object obj = UnityRuntimeServices.GetProperty(skyp, "Sun");
-					RuntimeServices.SetProperty(obj, "LightIntensity", Mathf.Lerp(2.2f, 2.6f, v));
+					object sun = UnityRuntimeServices.GetProperty(skyp, "Sun");
+					RuntimeServices.SetProperty(sun, "LightIntensity", Mathf.Lerp(2.2f, 2.6f, v));
 					UnityRuntimeServices.PropagateValueTypeChanges(
 						new UnityRuntimeServices.ValueTypeChange[]
 							{
-								new UnityRuntimeServices.MemberValueTypeChange(skyp, "Sun", obj),
+								new UnityRuntimeServices.MemberValueTypeChange(skyp, "Sun", sun),
 							});
 				}
 				else
 				{
-					object obj2 = UnityRuntimeServices.GetProperty(skyp, "Sun");
-					RuntimeServices.SetProperty(obj2, "LightIntensity", Mathf.Lerp(2.6f, 2.2f, v));
+					object sun = UnityRuntimeServices.GetProperty(skyp, "Sun");
+					RuntimeServices.SetProperty(sun, "LightIntensity", Mathf.Lerp(2.6f, 2.2f, v));
 					UnityRuntimeServices.PropagateValueTypeChanges(
 						new UnityRuntimeServices.ValueTypeChange[]
 							{
-								new UnityRuntimeServices.MemberValueTypeChange(skyp, "Sun", obj2),
+								new UnityRuntimeServices.MemberValueTypeChange(skyp, "Sun", sun),
 							});
 				}
 			}
@@ -141,22 +139,22 @@ public class thundereffect : MonoBehaviour
 			{
 				if (!alter)
 				{
-					object obj3 = UnityRuntimeServices.GetProperty(skyp, "Moon");
-					RuntimeServices.SetProperty(obj3, "LightIntensity", Mathf.Lerp(0.12f, 0.17f, v));
+					object moon = UnityRuntimeServices.GetProperty(skyp, "Moon");
+					RuntimeServices.SetProperty(moon, "LightIntensity", Mathf.Lerp(0.12f, 0.17f, v));
 					UnityRuntimeServices.PropagateValueTypeChanges(
 						new UnityRuntimeServices.ValueTypeChange[]
 							{
-								new UnityRuntimeServices.MemberValueTypeChange(skyp, "Moon", obj3),
+								new UnityRuntimeServices.MemberValueTypeChange(skyp, "Moon", moon),
 							});
 				}
 				else
 				{
-					object obj4 = UnityRuntimeServices.GetProperty(skyp, "Moon");
-					RuntimeServices.SetProperty(obj4, "LightIntensity", Mathf.Lerp(0.17f, 0.12f, v));
+					object moon = UnityRuntimeServices.GetProperty(skyp, "Moon");
+					RuntimeServices.SetProperty(moon, "LightIntensity", Mathf.Lerp(0.17f, 0.12f, v));
 					UnityRuntimeServices.PropagateValueTypeChanges(
 						new UnityRuntimeServices.ValueTypeChange[]
 							{
-								new UnityRuntimeServices.MemberValueTypeChange(skyp, "Moon", obj4),
+								new UnityRuntimeServices.MemberValueTypeChange(skyp, "Moon", moon),
 							});
 				}
 			}
@@ -173,8 +171,8 @@ public class thundereffect : MonoBehaviour
 	public virtual void Eclair(float d, float noise)
 	{
 		Vector3 position = target.position + target.forward * d;
-		Vector3 vector = new Vector3(UnityEngine.Random.Range(-noise, noise), 0, UnityEngine.Random.Range(-noise, noise));
-		position += vector;
+		Vector3 randomnoise = new Vector3(UnityEngine.Random.Range(-noise, noise), 0, UnityEngine.Random.Range(-noise, noise));
+		position += randomnoise;
 		position.y = Terrain.activeTerrain.SampleHeight(position);
 		UnityEngine.Object.Instantiate(eclair, position, Quaternion.LookRotation(target.position - position));
 	}

@@ -12,9 +12,9 @@ public class toground : MonoBehaviour
 	public virtual void Start()
 	{
 		float y = Terrain.activeTerrain.SampleHeight(transform.position) + 0.05f;
-		Vector3 vector = transform.position;
-		vector.y = y;
-		transform.position = vector;
+		Vector3 position = transform.position;
+		position.y = y;
+		transform.position = position;
 		transform.rotation = Quaternion.identity;
 	}
 

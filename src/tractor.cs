@@ -69,14 +69,14 @@ public class tractor : MonoBehaviour
 	{
 		// Only a strictly closer point replaces the current best, so on a tie the lower index is
 		// kept.
-		float num = Vector3.Distance(transform.position, patrolWayPoints[0].transform.position);
-		int result = default(int);
+		float nearest = Vector3.Distance(transform.position, patrolWayPoints[0].transform.position);
+		int result = 0;
 		for (int i = 1; i < patrolWayPoints.Length; i++)
 		{
-			float num2 = Vector3.Distance(transform.position, patrolWayPoints[i].transform.position);
-			if (!(num2 >= num))
+			float distance = Vector3.Distance(transform.position, patrolWayPoints[i].transform.position);
+			if (!(distance >= nearest))
 			{
-				num = num2;
+				nearest = distance;
 				result = i;
 			}
 		}

@@ -56,8 +56,8 @@ public class villager : MonoBehaviour
 		((UnityEngine.Animation)GetComponent(typeof(UnityEngine.Animation))).CrossFade(animbase);
 		// Speed is rerolled every 8 to 14 seconds and the path is refreshed every 3 seconds, both
 		// starting one second in. Until then runspeed is 0.
-		int num = UnityEngine.Random.Range(8, 15);
-		InvokeRepeating("Randomspeed", 1, num);
+		int interval = UnityEngine.Random.Range(8, 15);
+		InvokeRepeating("Randomspeed", 1, interval);
 		InvokeRepeating("Takepath", 1, 3);
 	}
 
@@ -65,9 +65,9 @@ public class villager : MonoBehaviour
 	{
 		// The villager is pinned to terrain height every frame, whatever the agent moves it to.
 		float y = Terrain.activeTerrain.SampleHeight(transform.position);
-		Vector3 vector = transform.position;
-		vector.y = y;
-		transform.position = vector;
+		Vector3 position = transform.position;
+		position.y = y;
+		transform.position = position;
 		// While the cross effect runs, steering and attacks are skipped entirely.
 		if (!(crosseffect))
 		{
@@ -158,8 +158,8 @@ public class villager : MonoBehaviour
 		}
 		// Beyond 30 units the agent may run at speed 30 to catch up. On the first frame back
 		// within 30 it drops to runspeed and its velocity is zeroed once.
-		float num = Vector3.Distance(target.position, transform.position);
-		if (!(num <= 30))
+		float distance = Vector3.Distance(target.position, transform.position);
+		if (!(distance <= 30))
 		{
 			movagent.speed = 30;
 			onbrake = true;

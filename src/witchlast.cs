@@ -41,9 +41,9 @@ public class witchlast : MonoBehaviour {
   
 
 	//Scrip component
-	private Component effectcam;
-	private Component effectcam2;
-	private Component effectcam3;
+	private Component effectcamblur;
+	private Component effectcamgray;
+	private Component effectcamsepia;
 	public Component targetgoodpos;
 
 	//Something need before any call
@@ -55,9 +55,9 @@ public class witchlast : MonoBehaviour {
 
 		    movagent = GetComponent<NavMeshAgent>();
 		//find all effects
-		effectcam = camerafirst.GetComponent("MotionBlur");
-		effectcam2 = camerafirst.GetComponent("Grayscale");
-		effectcam3 = camerafirst.GetComponent("SepiaTone");
+		effectcamblur = camerafirst.GetComponent("MotionBlur");
+		effectcamgray = camerafirst.GetComponent("Grayscale");
+		effectcamsepia = camerafirst.GetComponent("SepiaTone");
 		//emit now - kinema
 		Ragdolloff();
 	}
@@ -68,16 +68,16 @@ public class witchlast : MonoBehaviour {
   IEnumerator DelayEffect() {
 		yield return new WaitForSeconds(1);
 		//Black eye - after little
-		((Behaviour)effectcam).enabled = true;
+		((Behaviour)effectcamblur).enabled = true;
 		yield return new WaitForSeconds(1);
 		//Black eye - after little
-		((Behaviour)effectcam).enabled = false;
+		((Behaviour)effectcamblur).enabled = false;
 		yield return new WaitForSeconds(1);
 		//Black eye - after little
-		((Behaviour)effectcam).enabled = true;
+		((Behaviour)effectcamblur).enabled = true;
 		yield return new WaitForSeconds(2);
 		//Black eye - after little
-		((Behaviour)effectcam).enabled = false;
+		((Behaviour)effectcamblur).enabled = false;
 	}
 	//Start
 	public void Start(){
@@ -130,9 +130,9 @@ public class witchlast : MonoBehaviour {
 			//еще раз зажать по ландшафта от дома
 			position.y = Terrain.activeTerrain.SampleHeight(position);
 			//on terrain
-			var goodpos = Instantiate (prefabdog, position, Quaternion.LookRotation(target.position - position));
+			var dog = Instantiate (prefabdog, position, Quaternion.LookRotation(target.position - position));
 			//in folder
-			goodpos.transform.parent = transform.parent;
+			dog.transform.parent = transform.parent;
 			}
 	}
 	
@@ -191,8 +191,8 @@ public class witchlast : MonoBehaviour {
 		yield return new WaitForSeconds(1);
 		//finish level
 		target.SendMessage("Final");	
-		((Behaviour)effectcam).enabled = true;
-		((Behaviour)effectcam3).enabled = true;
+		((Behaviour)effectcamblur).enabled = true;
+		((Behaviour)effectcamsepia).enabled = true;
 		}
 	}
 	
