@@ -94,7 +94,7 @@ public class ClownAIfinal : MonoBehaviour
 		else movagent.Resume();
 		float distance = Vector3.Distance(target.position, transform.position);
 		// Rapproch stays true while farther than limit.
-		if (!(distance <= this.limit)) UnityRuntimeServices.Invoke(animboss, "SetBool", new object[]{"Rapproch", true}, typeof(MonoBehaviour));
+		if (distance > this.limit) UnityRuntimeServices.Invoke(animboss, "SetBool", new object[]{"Rapproch", true}, typeof(MonoBehaviour));
 		else UnityRuntimeServices.Invoke(animboss, "SetBool", new object[]{"Rapproch", false}, typeof(MonoBehaviour));
 	}
 

@@ -46,7 +46,7 @@ public class fadetext : MonoBehaviour
 	{
 		// Fires once Time.time passes timetobreakmusic. insound stops a second start while a clip
 		// is being chosen.
-		if (!(UnityEngine.Time.time <= timetobreakmusic) && !insound)
+		if (UnityEngine.Time.time > timetobreakmusic && !insound)
 		{
 			UnityEngine.Debug.Log("musiv");
 			insound = true;

@@ -39,7 +39,7 @@ public class figure1 : MonoBehaviour
 				if (RuntimeServices.ToBool(array[i]))
 				{
 					float distance = Vector3.Distance((Vector3)UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(array[i], "transform"), "position"), base.transform.position);
-					if (!(nearest <= distance))
+					if (distance < nearest)
 					{
 						nearest = distance;
 						target = (Transform)RuntimeServices.Coerce(UnityRuntimeServices.GetProperty(array[i], "transform"), typeof(Transform));

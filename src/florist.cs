@@ -45,7 +45,7 @@ public class florist : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (!(Time.time <= timetobreak))
+		if (Time.time > timetobreak)
 		{
 			// Spawned effects live for 60 seconds.
 			Effects(dist, nois, 60f);
@@ -59,7 +59,7 @@ public class florist : MonoBehaviour
 		int index = UnityEngine.Random.Range(0, prefabeffects.Length);
 		// The player counts as moving when its x or z velocity is beyond ±1. The player needs a
 		// Rigidbody.
-		if (((Rigidbody)target.gameObject.GetComponent(typeof(Rigidbody))).velocity.x < -1f || ((Rigidbody)target.gameObject.GetComponent(typeof(Rigidbody))).velocity.x > 1f || ((Rigidbody)target.gameObject.GetComponent(typeof(Rigidbody))).velocity.z < -1f || !(((Rigidbody)target.gameObject.GetComponent(typeof(Rigidbody))).velocity.z <= 1f))
+		if (((Rigidbody)target.gameObject.GetComponent(typeof(Rigidbody))).velocity.x < -1f || ((Rigidbody)target.gameObject.GetComponent(typeof(Rigidbody))).velocity.x > 1f || ((Rigidbody)target.gameObject.GetComponent(typeof(Rigidbody))).velocity.z < -1f || ((Rigidbody)target.gameObject.GetComponent(typeof(Rigidbody))).velocity.z > 1f)
 		{
 			// While moving, the effect goes d units ahead, jittered by up to ±noise on x and z, so
 			// it lands in the player's path.

@@ -54,7 +54,7 @@ public class floristmanager : MonoBehaviour
 	public virtual void Update()
 	{
 		// inmove keeps a new approach from starting while one is being placed.
-		if (!(Time.time <= timetobreak) && !inmove)
+		if (Time.time > timetobreak && !inmove)
 		{
 			Approch();
 		}

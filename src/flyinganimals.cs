@@ -111,7 +111,7 @@ public class flyinganimals : MonoBehaviour
 			}
 			// A new leg starts when the timer runs out, or, when not chasing, once within lowdist
 			// of the destination.
-			if (!isdead && (Time.time > timetobreak || !(movagent.remainingDistance > lowdist) && !cibleplayer))
+			if (!isdead && (Time.time > timetobreak || movagent.remainingDistance <= lowdist && !cibleplayer))
 			{
 				// compteur counts successful legs. After cicletoreturnplayer legs, only horror
 				// mode switches to chasing. Otherwise the count just resets.
@@ -130,7 +130,7 @@ public class flyinganimals : MonoBehaviour
 				}
 			}
 		}
-		if (!(Time.time <= timetodestroy) && !isdead)
+		if (Time.time > timetodestroy && !isdead)
 		{
 			Explose();
 		}

@@ -11,7 +11,7 @@ public class forceforward : MonoBehaviour {
 	}
 	void  Update (){
 
-		if (! (Time.time >= timeto)) {
+		if (Time.time < timeto) {
 			(GetComponent ("Rigidbody") as Rigidbody).AddForce (transform.forward * lb);
         }
     }

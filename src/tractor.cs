@@ -74,7 +74,7 @@ public class tractor : MonoBehaviour
 		for (int i = 1; i < patrolWayPoints.Length; i++)
 		{
 			float distance = Vector3.Distance(transform.position, patrolWayPoints[i].transform.position);
-			if (!(distance >= nearest))
+			if (distance < nearest)
 			{
 				nearest = distance;
 				result = i;

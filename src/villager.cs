@@ -159,7 +159,7 @@ public class villager : MonoBehaviour
 		// Beyond 30 units the agent may run at speed 30 to catch up. On the first frame back
 		// within 30 it drops to runspeed and its velocity is zeroed once.
 		float distance = Vector3.Distance(target.position, transform.position);
-		if (!(distance <= 30))
+		if (distance > 30)
 		{
 			movagent.speed = 30;
 			onbrake = true;

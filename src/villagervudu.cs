@@ -73,7 +73,7 @@ public class villagervudu : MonoBehaviour
 		for (int i = 1; i < patrolWayPoints.Length; i++)
 		{
 			float distance = Vector3.Distance(transform.position, patrolWayPoints[i].transform.position);
-			if (!(distance >= nearest))
+			if (distance < nearest)
 			{
 				nearest = distance;
 				result = i;
