@@ -174,12 +174,12 @@ public IEnumerator Tracker () {
 			int zombcpt=0;
 			GameObject[] zombieag = GameObject.FindGameObjectsWithTag("zombie");
 			
-			foreach (GameObject obj1 in zombieag) {
+			foreach (GameObject zombie in zombieag) {
 			zombcpt++;
 			
 			// zombcpt counts from 1, so only the first four tagged objects receive Alertin.
 			if (zombcpt < 5 ) {
-			obj1.SendMessageUpwards("Alertin",0, SendMessageOptions.DontRequireReceiver);
+			zombie.SendMessageUpwards("Alertin",0, SendMessageOptions.DontRequireReceiver);
 			}
 			}
 			}

@@ -30,19 +30,19 @@ public class figure1 : MonoBehaviour
 	{
 		if (GameObject.FindGameObjectsWithTag(targettag).Length > 0 && !onlyPlayer)
 		{
-			UnityScript.Lang.Array array = GameObject.FindGameObjectsWithTag(targettag);
+			UnityScript.Lang.Array targets = GameObject.FindGameObjectsWithTag(targettag);
 			// Starts at int.MaxValue so the first live object always wins.
 			float nearest = int.MaxValue;
 			int i = 0;
-			while (i < array.length)
+			while (i < targets.length)
 			{
-				if (RuntimeServices.ToBool(array[i]))
+				if (RuntimeServices.ToBool(targets[i]))
 				{
-					float distance = Vector3.Distance((Vector3)UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(array[i], "transform"), "position"), base.transform.position);
+					float distance = Vector3.Distance((Vector3)UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(targets[i], "transform"), "position"), base.transform.position);
 					if (distance < nearest)
 					{
 						nearest = distance;
-						target = (Transform)RuntimeServices.Coerce(UnityRuntimeServices.GetProperty(array[i], "transform"), typeof(Transform));
+						target = (Transform)RuntimeServices.Coerce(UnityRuntimeServices.GetProperty(targets[i], "transform"), typeof(Transform));
 					}
 				}
 				i++;
